@@ -1,0 +1,74 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Analytics;
+using SolrotixUtils;
+
+namespace AlneNo.Ads
+{
+    [AddComponentMenu("NativeAd/RewardVideoAd")]
+    public class RewardVideoAdCtrl : MonoBehaviour
+    {
+        /// <summary>
+        /// Sent as the placement with every analytics event from this component.
+        /// </summary>
+        public string adTag = "default";
+
+        private bool closeAd = false;
+
+        private bool hasPlayOnceAd = false;
+
+        private void Awake()
+        {
+            AnalyticsEvent.AdOffer(true, null, adTag);
+        }
+
+        void Start()
+        {
+            if (closeAd) return;
+            if (!SingletonMonoBehaviour<OpenAdManager>.Instance.isRewardVideoAdLoaded)
+            {
+                SingletonMonoBehaviour<OpenAdManager>.Instance.LoadRewardAd();
+            }
+        }
+
+        void OnEnable()
+        {
+            if (closeAd) return;
+            // Every enabled controller subscribes, so one reward reaches all of them. Disabling
+            // the controller detaches it.
+            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoReward += _OnVideoReward;
+            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoComplete += _OnVideoCompleted;
+        }
+
+        void OnDisable()
+        {
+            if (closeAd) return;
+            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoReward -= _OnVideoReward;
+            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoComplete -= _OnVideoCompleted;
+        }
+
+        void _OnVideoCompleted()
+        {
+        }
+        void _OnVideoReward()
+        {
+            AnalyticsEvent.AdComplete(true, null, adTag);
+
+            // With the default options, Unity logs an error if no component on this object has
+            // OnRewardVideoAdFinish.
+            gameObject.SendMessage("OnRewardVideoAdFinish", true);
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+        }
+
+        public void PlayAd()
+        {
+            // AdStart is sent even when no ad is loaded and ShowRewardAd returns early.
+            AnalyticsEvent.AdStart(true, null, adTag);
+            SingletonMonoBehaviour<OpenAdManager>.Instance.ShowRewardAd();
+        }
+    }
+}
