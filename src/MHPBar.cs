@@ -1,5 +1,4 @@
 using DG.Tweening;
-using UI.EasyList;
 using UnityEngine;
 using UnityEngine.UI;
 

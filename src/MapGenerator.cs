@@ -138,7 +138,7 @@ public class MapGenerator : MonoBehaviour
 
     private void OnDisable()
     {
-        Singleton<MessageCenter>.Instance.On("OnGameStart", OnGameStart);
+        Singleton<MessageCenter>.Instance.Off("OnGameStart", OnGameStart);
     }
 
     void CreateScene ()

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TelbeNex;
-using SolrotixSocket;
 
 public class UIManager : MonoBehaviour
 {

@@ -1,0 +1,40 @@
+// Stand-in for the ad SDK's RewardVideoAd: a show plays at once and grants the slot's reward.
+using System;
+
+namespace ByteDance.Union
+{
+    public sealed class RewardVideoAd
+    {
+        private readonly AdSlot slot;
+        private IRewardAdInteractionListener interactionListener;
+        private IAppDownloadListener downloadListener;
+
+        internal RewardVideoAd(AdSlot slot)
+        {
+            this.slot = slot;
+        }
+
+        public void SetRewardAdInteractionListener(IRewardAdInteractionListener listener)
+        {
+            interactionListener = listener;
+        }
+
+        public void SetDownloadListener(IAppDownloadListener listener)
+        {
+            downloadListener = listener;
+        }
+
+        public void ShowRewardVideoAd()
+        {
+            Console.WriteLine("[ad] show reward video " + slot.CodeId);
+            IRewardAdInteractionListener listener = interactionListener;
+            listener?.OnAdShow();
+            Console.WriteLine("[ad] reward video complete");
+            listener?.OnVideoComplete();
+            Console.WriteLine("[ad] reward " + slot.RewardAmount + " " + slot.RewardName);
+            listener?.OnRewardVerify(true, slot.RewardAmount, slot.RewardName);
+            Console.WriteLine("[ad] reward video closed");
+            listener?.OnAdClose();
+        }
+    }
+}
