@@ -7,9 +7,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
+using UnityEngine.U2D;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -109,11 +111,15 @@ static class Program
                 break;
             case "add":
                 Type type = FindType(Arg(t, 2));
-                if (!typeof(Component).IsAssignableFrom(type))
+                if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
                 {
                     throw new Bad(type.Name + " is not a component");
                 }
-                Find(Arg(t, 1), true).AddComponent(type);
+                GameObject go = Find(Arg(t, 1), true);
+                if (type != typeof(GameObject))
+                {
+                    go.AddComponent(type);
+                }
                 break;
             case "set":
                 SetMember(Arg(t, 1), Arg(t, 2), Rest(t, 3));
@@ -178,8 +184,9 @@ static class Program
     }
 
     // ---------- finding things ----------
-    /// <summary>The loaded scene's active root objects, in creation order.</summary>
-    static List<Transform> Roots() => Object.FindObjectsOfType<Transform>().Where(x => x.parent == null).ToList();
+    /// <summary>The loaded scene's root objects, inactive ones too, then those kept across scene loads.</summary>
+    static List<Transform> Roots() =>
+        SceneManager.GetActiveScene().GetRootGameObjects().Concat(EngineHost.DontDestroyOnLoadRoots()).Select(g => g.transform).ToList();
 
     /// <summary>Active objects, newest window first: each root, then its children from last to first, depth first.</summary>
     static IEnumerable<Transform> NewestFirst()
@@ -189,7 +196,7 @@ static class Program
         {
             roots.Insert(0, UIManager.Instance.transform);
         }
-        foreach (Transform r in roots)
+        foreach (Transform r in roots.Where(r => r.gameObject.activeSelf))
         {
             yield return r;
             for (int i = r.childCount - 1; i >= 0; i--)
@@ -264,10 +271,10 @@ static class Program
         return type ?? throw new Bad("no type " + name);
     }
 
-    /// <summary>PATH and COMPONENT.MEMBER to the object to work on. PATH "-" takes the type's static Instance.</summary>
+    /// <summary>PATH and COMPONENT.MEMBER to the object to work on. PATH "-" takes the type's static Instance (or none, for statics).</summary>
     static object Target(string path, string spec, out Type type, out string member)
     {
-        int dot = spec.LastIndexOf('.');
+        int dot = spec.IndexOf('.');
         if (dot <= 0)
         {
             throw new Bad("expected COMPONENT.MEMBER, not " + spec);
@@ -304,73 +311,104 @@ static class Program
     }
 
     // ---------- set and call ----------
+    /// <summary>set PATH COMP.MEMBER VALUE; MEMBER may go deeper, e.g. msgHandles[0].message.</summary>
     static void SetMember(string path, string spec, string value)
     {
-        object target = Target(path, spec, out Type type, out string name);
-        for (Type x = type; x != null; x = x.BaseType)
-        {
-            FieldInfo f = x.GetField(name, Any);
-            PropertyInfo p = f == null ? x.GetProperty(name, Any) : null;
-            if (f == null && (p == null || !p.CanWrite && !typeof(UnityEventBase).IsAssignableFrom(p.PropertyType)))
-            {
-                continue;
-            }
-            Type mtype = f != null ? f.FieldType : p.PropertyType;
-            bool isStatic = f != null ? f.IsStatic : (p.GetMethod ?? p.SetMethod).IsStatic;
-            object owner = isStatic ? null : target;
-            if (!isStatic && target == null)
-            {
-                throw new Bad(type.Name + " has no Instance; give a path");
-            }
-            if (typeof(UnityEventBase).IsAssignableFrom(mtype))
-            {
-                Wire(owner, f, p, mtype, value);
-                return;
-            }
-            object v = Parse(value, mtype);
-            Guard(() =>
-            {
-                if (f != null)
-                {
-                    f.SetValue(owner, v);
-                }
-                else
-                {
-                    p.SetValue(owner, v);
-                }
-            });
-            return;
-        }
-        throw new Bad("no settable " + name + " on " + type.Name);
+        object target = Target(path, spec, out Type type, out string member);
+        SetPath(target, type, member.Split('.'), 0, value);
     }
 
-    /// <summary>set PATH COMP.EVENT "TARGETPATH TARGETCOMP.METHOD [ARG]": a persistent listener, as the inspector wires.</summary>
-    static void Wire(object owner, FieldInfo f, PropertyInfo p, Type eventType, string value)
+    /// <summary>Sets segs[i..] under owner, growing arrays and lists and making missing objects; returns owner.</summary>
+    static object SetPath(object owner, Type type, string[] segs, int i, string value)
     {
-        List<string> t = Tokens(value);
+        Match m = Regex.Match(segs[i], @"^(\w+)(?:\[(\d+)\])?$");
+        string name = m.Groups[1].Value;
+        FieldInfo f = null;
+        PropertyInfo p = null;
+        for (Type x = type; m.Success && x != null && f == null && p == null; x = x.BaseType)
+        {
+            f = x.GetField(name, Any);
+            p = f == null ? x.GetProperty(name, Any) : null;
+        }
+        if (f == null && p == null)
+        {
+            throw new Bad("no " + segs[i] + " on " + type.Name);
+        }
+        if (owner == null && !(f != null ? f.IsStatic : (p.GetMethod ?? p.SetMethod).IsStatic))
+        {
+            throw new Bad(type.Name + " has no Instance; give a path");
+        }
+        Type mtype = f != null ? f.FieldType : p.PropertyType;
+        object cur = f != null ? f.GetValue(owner) : p.CanRead ? p.GetValue(owner) : null;
+        bool last = i == segs.Length - 1;
+        object v;
+        if (!m.Groups[2].Success)
+        {
+            v = last ? Value(cur, mtype, value) : SetPath(cur ?? New(mtype), mtype, segs, i + 1, value);
+        }
+        else
+        {
+            int index = int.Parse(m.Groups[2].Value);
+            Type elem = mtype.IsArray ? mtype.GetElementType() : mtype.IsGenericType ? mtype.GetGenericArguments()[0] : throw new Bad(name + " is not a list");
+            var list = (IList)cur;
+            if (mtype.IsArray && (list == null || list.Count <= index))
+            {
+                Array grown = Array.CreateInstance(elem, index + 1);
+                list?.CopyTo(grown, 0);
+                list = grown;
+            }
+            list ??= (IList)Activator.CreateInstance(mtype);
+            while (list.Count <= index)
+            {
+                list.Add(elem.IsValueType ? Activator.CreateInstance(elem) : null);
+            }
+            list[index] = last ? Value(list[index], elem, value) : SetPath(list[index] ?? New(elem), elem, segs, i + 1, value);
+            v = list;
+        }
+        if (f != null)
+        {
+            f.SetValue(owner, v);
+        }
+        else if (p.CanWrite)
+        {
+            p.SetValue(owner, v);
+        }
+        else if (!ReferenceEquals(v, cur))
+        {
+            throw new Bad(name + " can't be set");
+        }
+        return owner;
+    }
+
+    static object New(Type type) =>
+        typeof(Object).IsAssignableFrom(type) ? throw new Bad("no " + type.Name + " there") : Activator.CreateInstance(type, true);
+
+    /// <summary>A parsed value; for an event, "TARGETPATH COMPONENT.METHOD [ARG]" adds a persistent listener, as the inspector wires.</summary>
+    static object Value(object cur, Type type, string text)
+    {
+        if (!typeof(UnityEventBase).IsAssignableFrom(type))
+        {
+            return Parse(text, type);
+        }
+        List<string> t = Tokens(text);
         if (t.Count < 2)
         {
             throw new Bad("an event takes TARGETPATH COMPONENT.METHOD [ARG]");
         }
-        var ev = (UnityEventBase)(f != null ? f.GetValue(owner) : p.GetValue(owner));
-        if (ev == null)
-        {
-            ev = (UnityEventBase)Activator.CreateInstance(eventType);
-            f?.SetValue(owner, ev);
-        }
-        object target = Target(t[0], t[1], out _, out string method);
-        if (!(target is Object o))
+        var ev = (UnityEventBase)(cur ?? Activator.CreateInstance(type));
+        if (!(Target(t[0], t[1], out _, out string method) is Object target))
         {
             throw new Bad("an event target must be a component or object");
         }
         if (t.Count > 2)
         {
-            ev.AddPersistentListener(o, method, ParseLoose(Rest(t, 2)));
+            ev.AddPersistentListener(target, method, ParseLoose(Rest(t, 2)));
         }
         else
         {
-            ev.AddPersistentListener(o, method);
+            ev.AddPersistentListener(target, method);
         }
+        return ev;
     }
 
     static void CallMethod(string path, string spec, string[] args)
@@ -380,6 +418,19 @@ static class Program
         for (Type x = type; x != null && x != typeof(object); x = x.BaseType)
         {
             methods.AddRange(x.GetMethods(Any).Where(m => m.Name == name && !m.IsGenericMethodDefinition && (target != null || m.IsStatic)));
+        }
+        if (methods.Count == 0 && args.Length == 0)
+        {
+            for (Type x = type; x != null; x = x.BaseType)
+            {
+                FieldInfo f = x.GetField(name, Any);
+                PropertyInfo p = f == null ? x.GetProperty(name, Any) : null;
+                if (f != null || p != null && p.CanRead)
+                {
+                    Console.WriteLine(Fmt(f != null ? f.GetValue(f.IsStatic ? null : target) : p.GetValue(p.GetMethod.IsStatic ? null : target)));
+                    return;
+                }
+            }
         }
         foreach (MethodInfo m in methods.OrderBy(m => m.GetParameters().Length))
         {
@@ -476,6 +527,7 @@ static class Program
                 if (type == typeof(Sprite)) return new Sprite(s);
                 if (type == typeof(Texture)) return new Texture(s);
                 if (type == typeof(Material)) return new Material(s);
+                if (type == typeof(SpriteAtlas)) return new SpriteAtlas(s.Split(';').Select(n => new Sprite(n)).ToArray());
             }
             if (type.IsArray)
             {
@@ -563,14 +615,14 @@ static class Program
         }
     }
 
-    /// <summary>The script's public and [SerializeField] fields; for a stand-in, its public settable properties.</summary>
+    /// <summary>The script's public and [SerializeField] fields; for a stand-in, its public fields and settable properties.</summary>
     static IEnumerable<(string, string)> Members(Component c)
     {
-        for (Type x = c.GetType(); x != typeof(MonoBehaviour) && x != typeof(Behaviour) && x != typeof(Component); x = x.BaseType)
+        for (Type x = c.GetType(); x != typeof(MonoBehaviour) && x != typeof(Behaviour) && x != typeof(Component) && x != typeof(Transform); x = x.BaseType)
         {
             foreach (FieldInfo f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)))
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField)) && x.Assembly != StubAsm) && !f.IsDefined(typeof(NonSerializedAttribute)))
                 {
                     yield return (f.Name, Fmt(f.GetValue(c)));
                 }
@@ -617,7 +669,11 @@ static class Program
             case IEnumerable e:
                 var items = e.Cast<object>().ToList();
                 return "[" + string.Join(", ", items.Take(10).Select(Fmt)) + (items.Count > 10 ? ", ... (" + items.Count + ")" : "") + "]";
-            default: return Convert.ToString(v, Inv);
+            default:
+                Type t = v.GetType();
+                return t.Assembly == GameAsm && !t.IsEnum
+                    ? "{" + string.Join(", ", t.GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + ": " + Fmt(f.GetValue(v)))) + "}"
+                    : Convert.ToString(v, Inv);
         }
     }
 

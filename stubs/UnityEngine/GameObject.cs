@@ -116,6 +116,7 @@ namespace UnityEngine
                 }
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.FillSerializedNulls(c);
             c.owner = this;
             components.Add(c);
             Engine.Register(c);

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.Serialization;
+using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -100,7 +100,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
             {
-                Object asset = (Object)FormatterServices.GetUninitializedObject(original.GetType());
+                Object asset = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
                 asset.instanceId = nextId++;
                 asset.objectName = original.name + "(Clone)";
                 Cloner.CopyFields(original, asset, new Dictionary<Object, Object>());
@@ -172,7 +172,7 @@ namespace UnityEngine
                 bool engine = IsEngineType(t);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType))
                     {
                         continue;
                     }
@@ -181,6 +181,37 @@ namespace UnityEngine
                         continue;
                     }
                     f.SetValue(dst, CopyValue(f.GetValue(src), map));
+                }
+            }
+        }
+
+        /// <summary>
+        /// As Unity's serializer does for a new script: null serialized strings, arrays, lists,
+        /// events and [Serializable] classes become empty ones.
+        /// </summary>
+        internal static void FillSerializedNulls(Component c)
+        {
+            for (Type t = c.GetType(); t != null && !IsEngineType(t); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !IsSerializable(ft) || typeof(Object).IsAssignableFrom(ft))
+                    {
+                        continue;
+                    }
+                    if (ft == typeof(string))
+                    {
+                        f.SetValue(c, "");
+                    }
+                    else if (ft.IsArray)
+                    {
+                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    }
+                    else if (!ft.IsValueType && !ft.IsAbstract)
+                    {
+                        f.SetValue(c, Activator.CreateInstance(ft, true));
+                    }
                 }
             }
         }
@@ -236,10 +267,10 @@ namespace UnityEngine
             }
             if (t.IsDefined(typeof(SerializableAttribute), false))
             {
-                object clone = t.IsValueType ? v : FormatterServices.GetUninitializedObject(t);
+                object clone = t.IsValueType ? v : RuntimeHelpers.GetUninitializedObject(t);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (!f.IsNotSerialized)
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)))
                     {
                         f.SetValue(clone, CopyValue(f.GetValue(v), map));
                     }

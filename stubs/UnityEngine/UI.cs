@@ -55,7 +55,7 @@ namespace UnityEngine.UI
         }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        [SerializeField] bool m_IsOn;
+        [SerializeField] bool m_IsOn = true;
 
         /// <summary>A change of value invokes onValueChanged.</summary>
         public bool isOn

@@ -17,20 +17,11 @@ namespace UnityEngine
             return false;
         }
 
-        internal static Vector3 Mul(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        }
+        internal static Vector3 Mul(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-        internal static float Axis(Vector3 v, int i)
-        {
-            return i == 0 ? v.x : i == 1 ? v.y : v.z;
-        }
+        internal static float Axis(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
 
-        internal static Vector3 Abs(Vector3 a)
-        {
-            return new Vector3(Mathf.Abs(a.x), Mathf.Abs(a.y), Mathf.Abs(a.z));
-        }
+        internal static Vector3 Abs(Vector3 a) => new Vector3(Mathf.Abs(a.x), Mathf.Abs(a.y), Mathf.Abs(a.z));
     }
 
     public class SphereCollider : Collider

@@ -11,29 +11,19 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
         public static bool Raycast(Vector3 origin, Vector3 direction)
-        {
-            return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        }
+            => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            return Raycast(origin, direction, maxDistance, DefaultRaycastLayers);
-        }
+            => Raycast(origin, direction, maxDistance, DefaultRaycastLayers);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
-            return Cast(origin, direction, maxDistance, layerMask, null, out RaycastHit hit);
-        }
+            => Cast(origin, direction, maxDistance, layerMask, null, out RaycastHit hit);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Cast(ray.origin, ray.direction, maxDistance, layerMask, null, out hitInfo);
-        }
+            => Cast(ray.origin, ray.direction, maxDistance, layerMask, null, out hitInfo);
 
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            return RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers);
-        }
+            => RaycastAll(origin, direction, maxDistance, DefaultRaycastLayers);
 
         // Every collider the ray passes into, nearest first.
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
@@ -130,19 +120,12 @@ namespace UnityEngine
 
         public int value { get; set; }
 
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
+        public static implicit operator int(LayerMask mask) => mask.value;
 
-        public static implicit operator LayerMask(int value)
-        {
-            return new LayerMask { value = value };
-        }
+        public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
         public static int NameToLayer(string layerName)
-        {
-            return layerName != null && layers.TryGetValue(layerName, out int layer) ? layer : -1;
-        }
+
+            => layerName != null && layers.TryGetValue(layerName, out int layer) ? layer : -1;
     }
 }

@@ -39,7 +39,8 @@ namespace UnityEngine
             foreach (Collider c in LiveColliders())
             {
                 Rigidbody rb = c.attachedRigidbody;
-                shapes.Add(new Shape { collider = c, sphere = c as SphereCollider, body = rb, invMass = rb != null ? rb.InverseMass : 0 });
+                shapes.Add(new Shape { collider = c, sphere = c as SphereCollider, body = rb,
+                    invMass = rb != null ? rb.InverseMass : 0 });
             }
             Rigidbody[] bodies = Object.FindObjectsOfType<Rigidbody>();
             float maxSpeed = 0;
@@ -128,7 +129,8 @@ namespace UnityEngine
             else
             {
                 ((BoxCollider)b.collider).GetWorldBox(out Vector3 min, out Vector3 max);
-                Vector3 q = new Vector3(Mathf.Clamp(ca.x, min.x, max.x), Mathf.Clamp(ca.y, min.y, max.y), Mathf.Clamp(ca.z, min.z, max.z));
+                Vector3 q = new Vector3(Mathf.Clamp(ca.x, min.x, max.x), Mathf.Clamp(ca.y, min.y, max.y),
+                    Mathf.Clamp(ca.z, min.z, max.z));
                 Vector3 d = ca - q;
                 float dist = d.magnitude;
                 if (dist > 1e-6f)
@@ -157,9 +159,10 @@ namespace UnityEngine
             long key = PairKey(a.collider, b.collider);
             if (!contacts.ContainsKey(key))
                 contacts[key] = new Contact { a = a.collider, b = b.collider, relativeVelocity = va - vb };
-            if (ra != null && n.y > 0.9f)
+            // Resting on it: really touching, from above.
+            if (ra != null && n.y > 0.9f && depth > -0.001f)
                 supported.Add(ra.GetInstanceID());
-            if (rb != null && n.y < -0.9f)
+            if (rb != null && n.y < -0.9f && depth > -0.001f)
                 supported.Add(rb.GetInstanceID());
 
             // Separate in proportion to the inverse masses, then exchange an impulse along n if they approach.
