@@ -18,11 +18,6 @@ namespace SolrotixUtils
             PlayerPrefs.SetInt(key, value ? 1 : 0);
         }
 
-        public static bool GetBool(string key)
-        {
-            return GetBool(key, false);
-        }
-
         /// <summary>
         /// Any stored int other than 1 reads as false.
         /// </summary>
@@ -34,11 +29,6 @@ namespace SolrotixUtils
         public static void SetLong(string key, long value)
         {
             PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static long GetLong(string key)
-        {
-            return GetLong(key, 0);
         }
 
         /// <summary>
