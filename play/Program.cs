@@ -655,9 +655,10 @@ static class Program
         switch (v)
         {
             case null: return "null";
+            case Material m when m: return m.name + " (Material, texture " + Fmt(m.mainTexture) + ", offset " + Fmt(m.mainTextureOffset) + ")";
             case Object o: return o ? o.name + " (" + o.GetType().Name + ")" : "null";
             case string s: return "\"" + s + "\"";
-            case float f: return f.ToString("0.###", Inv);
+            case float f: return ((double)f).ToString("0.###", Inv);
             case double d: return d.ToString("0.###", Inv);
             case Vector2 a: return "(" + Fmt(a.x) + ", " + Fmt(a.y) + ")";
             case Vector3 a: return "(" + Fmt(a.x) + ", " + Fmt(a.y) + ", " + Fmt(a.z) + ")";
