@@ -133,5 +133,6 @@ public class BhvMoveTo : MonoBehaviour {
 
     void OnComplete()
     {
+        OnFinishEvents.Invoke();
     }
 }

@@ -85,6 +85,8 @@ set Goal Transform.position 0,0,3
 add Mover BhvMoveTo
 set Mover BhvMoveTo.speed 2
 set Mover BhvMoveTo.speedMax 2
+add Arrived GameObject
+set Mover BhvMoveTo.OnFinishEvents Arrived GameObject.SetActive false
 call Mover BhvMoveTo.MoveToObject Goal
 add Pinned BhvPin
 call Pinned BhvPin.Pin Goal
@@ -99,10 +101,15 @@ show Mover
 show Pinned
 show Cam
 show Clouds
+show Arrived
 wait 1
-show Mover");
+show Mover
+show Arrived");
         // The camera moves along its own forward, which the yaw turned to +x.
-        Assert.Equal(new[] { "0, -1, 2", "0, 0, 2", "0, 0, 3", "2, 0, 0", "3, 0, 0", "0, 0, 3" }, Positions(o));
+        Assert.Equal(new[] { "0, -1, 2", "0, 0, 2", "0, 0, 3", "2, 0, 0", "3, 0, 0", "0, 0, 0", "0, 0, 3", "0, 0, 0" }, Positions(o));
+        // The finish events fire on arrival only.
+        Assert.Contains("Arrived tag=", o);
+        Assert.Contains("Arrived (inactive) tag=", o);
     }
 
     [Fact]
