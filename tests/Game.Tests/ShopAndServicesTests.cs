@@ -45,19 +45,19 @@ public class ShopAndServicesTests
         long longAgo = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds - 100000;
         string output = PlayRunner.Run(
             "click shop\nwait 1\n" +
-            $"call {Shop}/ads UISwitchChild.index\ncall {Shop}/ads/wait Text.text\n" +
+            $"call {Shop}/adButton UISwitchChild.index\ncall {Shop}/adButton/wait Text.text\nclick ads\n" +
             $"set - GameData.freeGiftTimeStamp {longAgo}\nwait 90\n" +
-            $"call {Shop}/ads UISwitchChild.index\nclick ads\nwait 4\n" +
-            $"call {Shop}/ads UISwitchChild.index\ncall - GameData.selectSkin\nshow");
+            $"call {Shop}/adButton UISwitchChild.index\nclick ads\nwait 4\n" +
+            $"call {Shop}/adButton UISwitchChild.index\ncall - GameData.selectSkin\nshow");
 
-        // Waiting (1) with a countdown, then ready (0) once the free-gift period has passed.
-        Assert.Matches("\n1\n\"00:01:2\\d\"\n0\n", output);
+        // Waiting (1) with a countdown and no button to press, then ready (0) once the free-gift period has passed.
+        Assert.Matches("\n1\n\"00:01:2\\d\"\nno active Button \\(interactable\\) named ads\n0\n", output);
         // The reward verify grants a capsule through RewardVideoAdCtrl -> MUIGameShop, and the wait starts again.
         Assert.Matches("\\[ad\\] reward 3[\\s\\S]*gashapon_collide", output);
         Assert.Contains("[analytics] AdComplete", output);
         Assert.Contains("\n1\n2\n", output);
         Assert.Contains("MUIGetSkin(Clone)", output);
-        Assert.Matches("ads  \\[button\\] UISwitchChild=1\n      wait  \"00:01:2\\d\"", output);
+        Assert.Matches("adButton  UISwitchChild=1\n      wait  \"00:01:2\\d\"", output);
     }
 
     [Fact]
