@@ -212,8 +212,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
 
-        internal static void CancelInvokes(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == (object)owner);
-
         internal static void StartCoroutine(Coroutine co)
         {
             if (Advance(co))
@@ -221,8 +219,6 @@ namespace UnityEngine
                 coroutines.Add(co);
             }
         }
-
-        internal static void StopCoroutines(MonoBehaviour owner) => coroutines.RemoveAll(c => c.owner == (object)owner);
 
         /// <summary>Runs the routine to its next yield; false when it has ended.</summary>
         static bool Advance(Coroutine co)
@@ -248,7 +244,6 @@ namespace UnityEngine
 
         internal static void Frame(float dt)
         {
-            Time.frameCount++;
             Time.deltaTime = dt;
             Time.time += dt;
             Time.realtimeSinceStartup += dt;
@@ -427,7 +422,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float fixedDeltaTime => 0.02f;
     }
 

@@ -45,8 +45,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public void RemoveAllListeners() => listeners.Clear();
-
         protected void InvokeAll(params object[] args)
         {
             foreach (PersistentCall call in persistentCalls.ToArray())

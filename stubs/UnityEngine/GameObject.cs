@@ -168,8 +168,6 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name) =>
-            Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     /// <summary>Finds and calls script methods by name, any visibility, most derived first.</summary>
@@ -278,7 +276,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -290,8 +287,6 @@ namespace UnityEngine
         /// <summary>Calls the named method after delay seconds, unless this is destroyed by then.</summary>
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 
-        public void CancelInvoke() => Engine.CancelInvokes(this);
-
         /// <summary>Runs up to the first yield now, then on from the frame loop.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -299,8 +294,6 @@ namespace UnityEngine
             Engine.StartCoroutine(co);
             return co;
         }
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class Coroutine

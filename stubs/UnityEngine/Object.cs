@@ -87,14 +87,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T copy = Instantiate(original);
-            GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-            go?.transform.SetParent(parent, false);
-            return copy;
-        }
-
         public static Object Instantiate(Object original)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;

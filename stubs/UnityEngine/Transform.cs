@@ -133,8 +133,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-
         /// <summary>A direct child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string n)
         {
