@@ -375,8 +375,9 @@ public class GameManager : MonoBehaviour{
                         this.OnGameResult(true);
                     }
                     else if (empty0 && empty1) {
-                        this.state = STATE.GAME_OVER;
+                        // Read before the state change, which overwrites lastState.
                         this.OnGameResult(this.lastState == STATE.PLAYER_WAIT);
+                        this.state = STATE.GAME_OVER;
                     }
                     else {
                         if (this.lastState == STATE.PLAYER_WAIT) {
