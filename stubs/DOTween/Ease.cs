@@ -3,7 +3,7 @@ using System;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, InOutSine, OutSine, OutCirc, OutBack, InOutBack }
+    public enum Ease { OutQuad, InOutSine, OutSine, OutCirc, OutBack, InOutBack }
 
     static class Easing
     {
@@ -16,8 +16,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear:
-                    return t;
                 case Ease.OutQuad:
                     return 1 - (1 - t) * (1 - t);
                 case Ease.InOutSine:

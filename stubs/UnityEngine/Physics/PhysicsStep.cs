@@ -46,7 +46,7 @@ namespace UnityEngine
             float maxSpeed = 0;
             foreach (Rigidbody rb in bodies)
             {
-                Vector3 v = rb.velocity + rb.TakePendingAcceleration() * dt;
+                Vector3 v = rb.velocity;
                 if (supportedBodies.Contains(rb.GetInstanceID()) && v.magnitude < SleepSpeed)
                     v = Vector3.zero;
                 rb.velocity = rb.Mask(v);

@@ -1,12 +1,9 @@
-// Stand-in for Unity's physics: Rigidbody (velocity, mass, drag, gravity, position constraints, AddForce), ForceMode, RigidbodyConstraints.
+// Stand-in for Unity's physics: Rigidbody (velocity, mass, drag, gravity, position constraints, AddForce as an impulse), ForceMode, RigidbodyConstraints.
 namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0,
         Impulse = 1,
-        VelocityChange = 2,
-        Acceleration = 5,
     }
 
     [System.Flags]
@@ -33,32 +30,16 @@ namespace UnityEngine
         [SerializeField] private bool m_UseGravity = true;
         [SerializeField] private RigidbodyConstraints m_Constraints;
 
-        // Force and Acceleration modes act over the next fixed step, as accelerations.
-        private Vector3 pendingAcceleration;
-
         public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
         public float mass { get => m_Mass; set => m_Mass = Mathf.Max(value, 1e-7f); }
         public float drag { get => m_Drag; set => m_Drag = Mathf.Max(value, 0f); }
         public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
         public RigidbodyConstraints constraints { get => m_Constraints; set => m_Constraints = value; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        /// <summary>The game pushes with impulses only: the velocity changes by force / mass at once.</summary>
+        public void AddForce(Vector3 force, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Impulse: m_Velocity += force / m_Mass; break;
-                case ForceMode.VelocityChange: m_Velocity += force; break;
-                case ForceMode.Force: pendingAcceleration += force / m_Mass; break;
-                default: pendingAcceleration += force; break;
-            }
-            m_Velocity = Mask(m_Velocity);
-        }
-
-        internal Vector3 TakePendingAcceleration()
-        {
-            Vector3 a = pendingAcceleration;
-            pendingAcceleration = Vector3.zero;
-            return a;
+            m_Velocity = Mask(m_Velocity + force / m_Mass);
         }
 
         // A body frozen on all three position axes is pushed by nothing.
