@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using TelbeNex;
 using UnityEngine;
 using Xunit;
+using static PlayRunner;
 
 public class ComponentTests
 {
@@ -15,8 +16,6 @@ public class ComponentTests
     /// <summary>Lines that are just a number (what `call` prints for a float or int).</summary>
     static List<float> Numbers(string output) =>
         Regex.Matches(output, @"^-?\d+(\.\d+)?$", RegexOptions.Multiline).Select(m => float.Parse(m.Value, System.Globalization.CultureInfo.InvariantCulture)).ToList();
-
-    static int Count(string output, string part) => Regex.Matches(output, Regex.Escape(part)).Count;
 
     /// <summary>An object with an AudioSource at this volume whose `[audio] play` line shows each time the event calls Play.</summary>
     static string Beeper(string path, float volume) => $"add {path} AudioSource\nset {path} AudioSource.volume {volume}\n";

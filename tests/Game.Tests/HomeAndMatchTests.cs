@@ -2,6 +2,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayRunner;
 
 public class HomeAndMatchTests
 {
@@ -17,8 +18,6 @@ public class HomeAndMatchTests
 
     /// <summary>The last n lines printed, joined by '|'.</summary>
     static string Tail(string output, int n) => string.Join("|", output.TrimEnd('\n').Split('\n').TakeLast(n));
-
-    static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
 
     [Fact]
     public void LaunchShowsSavedLevelCoinsNameAndButtonTips()

@@ -1,10 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 
 /// <summary>Runs the start program in its own process with its own save folder, feeding it typed commands.</summary>
 public static class PlayRunner
 {
+    /// <summary>How many times part occurs in output.</summary>
+    public static int Count(string output, string part) => Regex.Matches(output, Regex.Escape(part)).Count;
+
     public static string NewDataDir() => Path.Combine(Path.GetTempPath(), "ballgame-test-" + Guid.NewGuid().ToString("N"));
 
     /// <summary>Everything the program printed for these commands (one a line).</summary>

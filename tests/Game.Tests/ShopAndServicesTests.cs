@@ -4,12 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayRunner;
 
 public class ShopAndServicesTests
 {
     const string Shop = "UI/MUIGameShop(Clone)";
-
-    static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
     static string UnlockAllSkins() =>
         string.Concat(Enumerable.Range(1, GameConfig.SKIN_MAX - 1).Select(i => "call - GameData.UnlockSkin " + i + "\n"));
