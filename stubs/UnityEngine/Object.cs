@@ -168,7 +168,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (!engine && !((f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType)))
+                    if (!engine && !IsSerializedField(f))
                     {
                         continue;
                     }
@@ -188,7 +188,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type ft = f.FieldType;
-                    if (f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !IsSerializable(ft) || typeof(Object).IsAssignableFrom(ft))
+                    if (f.GetValue(c) != null || !IsSerializedField(f) || typeof(Object).IsAssignableFrom(ft))
                     {
                         continue;
                     }
@@ -207,6 +207,10 @@ namespace UnityEngine
                 }
             }
         }
+
+        /// <summary>Unity's rule for a script's field: public or [SerializeField], of a type it serializes.</summary>
+        static bool IsSerializedField(FieldInfo f) =>
+            (f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType);
 
         static bool IsSerializable(Type t)
         {
