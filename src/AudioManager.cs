@@ -22,9 +22,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     private string curMusicName = "";
 
     //音效大小
-    private int volumeSE = 1;
+    private float volumeSE = 1;
     //音乐大小
-    private int volumeBGM = 1;
+    private float volumeBGM = 1;
     public bool canPlaySound = true;
     public bool canPlayMusic = true;
 
@@ -34,8 +34,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
     void Awake()
     {
-        PlayerPrefs.GetFloat("_audio_bgm_volume", 1);
-        PlayerPrefs.GetFloat("_audio_se_volume", 1);
+        volumeBGM = PlayerPrefs.GetFloat("_audio_bgm_volume", 1);
+        volumeSE = PlayerPrefs.GetFloat("_audio_se_volume", 1);
 
         // Each setting defaults to on (1) when nothing has been saved yet. Any other stored value
         // reads as off.
@@ -94,6 +94,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         if (!fileName.Equals(curMusicName))
         {
             curMusicName = fileName;
+            // A fade-out still running from StopBGM is dropped, so it cannot silence or stop
+            // the new track.
+            curAudioBGM.DOKill();
             audioClip = Resources.Load(PATH_BGM + fileName) as AudioClip;
             curAudioBGM.clip = audioClip;
             curAudioBGM.volume = volume * volumeBGM;

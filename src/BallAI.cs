@@ -302,7 +302,7 @@ public class BallAI : Singleton<BallAI>
         center = new Vector3();
         // The direction is rebuilt from the yaw alone, so any height difference between the balls
         // is ignored.
-        float dAngle = Vector3.SignedAngle(from.forward, (to.position - from.position), from.up);
+        float dAngle = Vector3.SignedAngle(Vector3.forward, (to.position - from.position), Vector3.up);
         center.x = Mathf.Sin(dAngle * Mathf.Deg2Rad) * 2;
         center.z = Mathf.Cos(dAngle * Mathf.Deg2Rad) * 2;
         float dis = (to.position - from.position).magnitude;
@@ -330,7 +330,7 @@ public class BallAI : Singleton<BallAI>
         resPickedBalls.Clear();
         Vector3 center;
         center = new Vector3();
-        float dAngle = Vector3.SignedAngle(from.forward, (to.position - from.position), from.up);
+        float dAngle = Vector3.SignedAngle(Vector3.forward, (to.position - from.position), Vector3.up);
         center.x = Mathf.Sin(dAngle * Mathf.Deg2Rad) * 2;
         center.z = Mathf.Cos(dAngle * Mathf.Deg2Rad) * 2;
 
@@ -352,7 +352,7 @@ public class BallAI : Singleton<BallAI>
         resPickedBalls.Clear();
         Vector3 center;
         center = new Vector3();
-        float dAngle = Vector3.SignedAngle(from.forward, (to.position - from.position), from.up);
+        float dAngle = Vector3.SignedAngle(Vector3.forward, (to.position - from.position), Vector3.up);
         center.x = Mathf.Sin(dAngle * Mathf.Deg2Rad) * 2;
         center.z = Mathf.Cos(dAngle * Mathf.Deg2Rad) * 2;
 

@@ -164,9 +164,9 @@ public class BallManager : MonoBehaviour {
 
         if(selectQuadMaterial)
         {
-            // Color takes 0..1 floats, so 255 and 155 saturate: the player tint ends up pure red
-            // and the enemy tint (0, 1, 1).
-            selectQuadMaterial.color = UID == 0 ? new Color(255, 0, 0) : new Color(0, 155, 255);
+            // Color takes 0..1 floats, so 255 saturates: the player tint ends up pure red. The
+            // enemy tint is light blue (0, 155, 255 in bytes).
+            selectQuadMaterial.color = UID == 0 ? new Color(255, 0, 0) : new Color(0, 155 / 255f, 1);
         }
 
         return controlBall;
@@ -263,7 +263,8 @@ public class BallManager : MonoBehaviour {
         {
             trail.gameObject.SetActive(false);
         }
-        // Only the reference is dropped; the ball's constraints are left as they are.
+        // The freeze from selection is lifted, so a ball that was not shot moves freely again.
+        controlBall.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
         controlBall = null;
     }
     #endregion

@@ -12,13 +12,14 @@ public class BhvEasyPool : MonoBehaviour {
 
 
     /// <summary>
-    /// Prefills the pool; cloneObject is instantiated as-is and stays active until its first Put.
+    /// Prefills the pool with inactive copies of cloneObject; Get activates them.
     /// </summary>
     void Awake()
     {     
         //初始化cache
         for (int i = 0; i < initCacheSize; i++) {
             GameObject obj = (GameObject)Instantiate(cloneObject);
+            obj.SetActive(false);
             obj.transform.SetParent(this.transform);        //管理子类block
             stack.Push(obj);
         }

@@ -31,6 +31,10 @@ public class EditorBoardLevel : MonoBehaviour
             {
                 boardData.enemyPositions.Add(enemyBallList[i].transform.localPosition);
             }
+#if UNITY_EDITOR
+            // Marks the asset changed, so the editor writes the saved positions to disk.
+            UnityEditor.EditorUtility.SetDirty(boardData);
+#endif
             
             Debug.Log(DateTime.Now + "[" +boardData.name+ "] SAVED!!我方>" + playerBallList.Count + "敌方>" + enemyBallList.Count + "棋盘类型>" + boardData.boardType );
 

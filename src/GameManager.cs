@@ -265,29 +265,28 @@ public class GameManager : MonoBehaviour{
     void OnGameResult(bool playerWin = true) {
         this.bannerAd.gameObject.SetActive(false);
         SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.StopBGM(true , 0.3f);
-        // ballRemain is still 0 when it is sent to analytics; the ball count is read afterwards
-        // and only reaches the result window.
+        // The winner's remaining balls go to analytics and to the result window.
         int ballRemain = 0;
         SolrotixUtils.Singleton<GameData>.Instance.playCount++;
         if (playerWin) {
             SolrotixUtils.Singleton<GameData>.Instance.winCount++;
             SolrotixUtils.Singleton<GameData>.Instance.winStreak++;
+            ballRemain = BallManager.Instance.GetBallCount(0);
             int level = MapGenerator.lastGenerateIndex;
             AnalyticsEvent.LevelComplete(level, new Dictionary<string, object> {
                 {"ball", ballRemain}
             });
             BhvQuickMsgCenter.Emit("GameFinish" , "");
             SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("round_win" , 1f);
-            ballRemain = BallManager.Instance.GetBallCount(0);
         }
         else {
             SolrotixUtils.Singleton<GameData>.Instance.winStreak = 0;
+            ballRemain = BallManager.Instance.GetBallCount(1);
             int level = MapGenerator.lastGenerateIndex;
             AnalyticsEvent.LevelFail(level , new  Dictionary<string , object>() {
                 {"ball" , ballRemain}
             });
             SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("round_lose" , 1f);
-            ballRemain = BallManager.Instance.GetBallCount(1);
         }
 
         MUIGameResult ui = UIManager.Instance.CreateWindow<MUIGameResult>();

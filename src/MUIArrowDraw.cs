@@ -55,10 +55,13 @@ public class MUIArrowDraw : MonoBehaviour
         {
             isDraging = true;
             dragStartPos = Input.mousePosition;
-            imageFinger.gameObject.SetActive(true);
+            if (imageFinger)
+            {
+                imageFinger.gameObject.SetActive(true);
+                imageFinger.transform.position = dragStartPos;
+            }
             imageArrow.gameObject.SetActive(true);
             imageLine.gameObject.SetActive(true);
-            imageFinger.transform.position = dragStartPos;
         }
         if (isDraging && Input.GetMouseButton(0))
         {
@@ -116,8 +119,11 @@ public class MUIArrowDraw : MonoBehaviour
         if (isDraging && Input.GetMouseButtonUp(0))
         {
             isDraging = false;
-            imageFinger.transform.position = default;
-            imageFinger.gameObject.SetActive(false);
+            if (imageFinger)
+            {
+                imageFinger.transform.position = default;
+                imageFinger.gameObject.SetActive(false);
+            }
             imageArrow.gameObject.SetActive(false);
             imageLine.gameObject.SetActive(false);
             // A release at 10% power or less cancels the shot and emits nothing.

@@ -75,9 +75,11 @@ public class MUIGameShop : MonoBehaviour
     {
         long diffTimeStampNow = SolrotixUtils.Singleton<GameData>.Instance.GetTimeStampOffsetNow(SolrotixUtils.Singleton<GameData>.
             Instance.freeGiftTimeStamp);
-        // A difference outside the int range is treated as zero elapsed time, which means waiting
-        // the full period.
-        if (diffTimeStampNow > int.MaxValue || diffTimeStampNow < int.MinValue)
+        // A difference above the int range is capped, so a long absence counts as the full period
+        // passed; one below it is treated as zero elapsed time, which means waiting the full period.
+        if (diffTimeStampNow > int.MaxValue)
+            diffTimeStampNow = int.MaxValue;
+        else if (diffTimeStampNow < int.MinValue)
             diffTimeStampNow = 0;
 
         int diffTimeStamp = (int)diffTimeStampNow;

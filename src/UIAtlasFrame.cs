@@ -77,7 +77,6 @@ public class UIAtlasFrame : MonoBehaviour
         if (s == null && defaultSprite) {
             s = defaultSprite;
             _index = 0;
-            return s.name;
         }
         var image = GetComponent<Image>();
         image.sprite = s;
@@ -90,7 +89,7 @@ public class UIAtlasFrame : MonoBehaviour
             image.SetNativeSize();
         }
 
-        return s.name;
+        return s ? s.name : "";
     }
 
     //依据模板匹配

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's shortcut extension methods: the DO... tweens the game calls on Transform, Image, CanvasGroup, AudioSource and Text.
+// Stand-in for DOTween's shortcut extension methods: the DO... tweens the game calls on Transform, Image, CanvasGroup, AudioSource and Text, and DOKill.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -126,6 +126,8 @@ namespace DG.Tweening
         /// <summary>Fades the volume.</summary>
         public static Tweener<float> DOFade(this AudioSource source, float endValue, float duration) =>
             new Tweener<float>(source, () => source.volume, v => source.volume = v, endValue, duration, LerpF);
+
+        public static int DOKill(this Component target) => TweenRunner.Kill(target);
 
         public static Tweener<Color> DOColor(this Text text, Color endValue, float duration) =>
             new Tweener<Color>(text, () => text.color, c => text.color = c, endValue, duration, LerpColor);

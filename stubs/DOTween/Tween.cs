@@ -18,7 +18,7 @@ namespace DG.Tweening
 
         internal Ease ease = Ease.OutQuad;
         internal float delay;
-        readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         readonly float duration;
         float elapsed;
         bool started;
@@ -152,6 +152,21 @@ namespace DG.Tweening
                 EngineHost.OnFrame += Update;
             }
             active.Add(tween);
+        }
+
+        /// <summary>Stops every live tween on target without calling onComplete; returns how many.</summary>
+        internal static int Kill(UnityEngine.Object target)
+        {
+            int killed = 0;
+            foreach (Tween tween in active)
+            {
+                if (!tween.finished && tween.target == target)
+                {
+                    tween.finished = true;
+                    killed++;
+                }
+            }
+            return killed;
         }
 
         static void Update()

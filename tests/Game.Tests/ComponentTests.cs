@@ -202,6 +202,13 @@ set Pool BhvEasyPool.cloneObject Spark
 set Pool BhvEasyPool.initCacheSize 2
 set Spark BhvAutoDestroy.easePool Pool
 call Pool GameObject.SetActive true
+add Dot GameObject
+add Stock GameObject
+call Stock GameObject.SetActive false
+add Stock BhvEasyPool
+set Stock BhvEasyPool.cloneObject Dot
+call Stock GameObject.SetActive true
+show Stock/Dot(Clone)
 call Pool BhvEasyPool.Get
 call Pool BhvEasyPool.stack
 wait 1
@@ -216,6 +223,8 @@ show Lone");
         string one = "[Spark(Clone) (GameObject)]", two = "[Spark(Clone) (GameObject), Spark(Clone) (GameObject)]";
         Assert.True(o.IndexOf(one) >= 0 && o.IndexOf(one) < o.IndexOf(two));
         Assert.Contains("Pool/Spark(Clone) (inactive)", o);
+        // The prefill waits inactive even when the object it copies is active.
+        Assert.Contains("Stock/Dot(Clone) (inactive)", o);
         Assert.Contains("Lone tag=", o);
         Assert.Contains("no object Lone", o);
     }
@@ -293,10 +302,19 @@ show Col
 show Fr
 show At
 show Bar
-show Tex");
+show Tex
+set At UIAtlasFrame.defaultSprite fallback
+set At UIAtlasFrame.frameName missing
+call At Image.sprite
+set At UIAtlasFrame.defaultSprite null
+set At UIAtlasFrame.frameName lost
+call At Image.sprite
+call At UIAtlasFrame.frameName");
         Assert.Contains("color = RGBA(0, 1, 0, 1)", o);
         Assert.Contains("sprite = b (Sprite)", o);
         Assert.Contains("sprite = icon_2 (Sprite)", o);
+        // A frame the atlas lacks shows the default sprite, or clears the image when there is none.
+        Assert.Contains("\nfallback (Sprite)\nnull\n\"lost\"\n", o);
         Assert.Contains("Sw  UISwitchChild=1\n  b\n", o);
         Assert.Contains("  n3\nTex", o);
         Assert.Contains("sizeDelta = (220, 100)", o);

@@ -57,6 +57,18 @@ public class ShopAndServicesTests
         Assert.Contains("\n1\n2\n", output);
         Assert.Contains("MUIGetSkin(Clone)", output);
         Assert.Matches("adButton  UISwitchChild=1\n      wait  \"00:01:2\\d\"", output);
+
+        // After a month away the capsule is ready; only the controller that played the ad takes its reward.
+        long monthAgo = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds - 30L * 24 * 3600 * 1000;
+        string ready = $"set - GameData.freeGiftTimeStamp {monthAgo}\nclick shop\nwait 1\ncall {Shop}/adButton UISwitchChild.index\nclick ads\nwait 4\n";
+        string twoControllers = PlayRunner.Run("add Other RewardVideoAdCtrl\n" + ready);
+        Assert.Contains("StoreOpened Soft {name: MUIGameShop(Clone)}\n0\n", twoControllers);
+        Assert.Equal(1, Count(twoControllers, "[analytics] AdComplete"));
+        Assert.DoesNotContain("[error]", twoControllers);
+        // A view the ad server does not verify grants nothing.
+        string unverified = PlayRunner.Run("set - RewardVideoAd.rewardVerified false\n" + ready);
+        Assert.Contains("verify:False", unverified);
+        Assert.DoesNotContain("gashapon", unverified);
     }
 
     [Fact]
@@ -81,18 +93,23 @@ public class ShopAndServicesTests
     public void AdsManagerShowsFullScreenBannerInterstitialAndDisposes()
     {
         string output = PlayRunner.Run(
+            "call - OpenAdManager.ShowRewardAd\ncall - OpenAdManager.HideNativeBannerAd\n" +
             "call - OpenAdManager.ShowFullScreenVideoAd\n" +
             "call - OpenAdManager.ShowNativeBannerAd\ncall - OpenAdManager.HideNativeBannerAd\n" +
-            "call - OpenAdManager.ShowNativeIntersititialAd\n" +
+            "call - OpenAdManager.LoadNativeIntersititialAd\ncall - OpenAdManager.ShowNativeIntersititialAd\n" +
             "call - OpenAdManager.DisposeAds\ncall - OpenAdManager.isBannerAdLoaded\ncall - OpenAdManager.isRewardVideoAdLoaded\n" +
             "call - OpenAdManager.ShowNativeBannerAd\ncall - OpenAdManager.ShowFullScreenVideoAd");
 
+        // A reward with nobody listening and a hide before any show pass quietly.
+        Assert.DoesNotContain("[exception]", output);
+        Assert.Contains("[ad] no banner to destroy", output);
         Assert.Equal(1, Count(output, "[ad] show full-screen video"));
         Assert.Equal(1, Count(output, "[ad] native banner shown"));
         // Hiding destroys the banner and loads the next one.
         Assert.Contains("[ad] banner destroyed", output);
-        Assert.Equal(2, Count(output, "[ad] load native Banner"));
-        Assert.Contains("[ad] native interstitial shown", output);
+        Assert.Equal(3, Count(output, "[ad] load native Banner"));
+        // The interstitial loads into its own slot and is not the banner.
+        Assert.Contains("[ad] native interstitial shown (InteractionAd", output);
         // After dispose nothing is loaded and the shows are refused.
         Assert.Contains("\nFalse\nFalse\n", output);
         Assert.Equal(2, Count(output.Substring(output.IndexOf("\nFalse\nFalse\n")), "[error]"));
@@ -117,6 +134,10 @@ public class ShopAndServicesTests
         Assert.Matches("pause level[\\s\\S]*unpause level", output);
         Assert.DoesNotContain("muted", output);
         Assert.Contains("[audio] stop level", output);
+        // A new track started during a fade-out keeps playing.
+        string refade = PlayRunner.Run("wait 1\ncall - AudioManager.StopBGM true 1\ncall - AudioManager.PlayBGM level 0.3\nwait 1.5");
+        Assert.Contains("[audio] play level", refade);
+        Assert.DoesNotContain("[audio] stop", refade);
     }
 
     [Fact]
@@ -160,7 +181,7 @@ public class ShopAndServicesTests
         string seen = string.Join(" ", output.Split('\n')
             .Where(l => Regex.IsMatch(l, "^\\d+$") || l.StartsWith("[ad] show full-screen"))
             .Select(l => l.StartsWith("[ad]") ? "S" : l));
-        Assert.Equal("1 0 S 2 1 0 S 2 2 2 S 2", seen);
+        Assert.Equal("1 0 S 2 1 0 S 2 S 2 S 2 S 2", seen);
     }
 
     [Fact]

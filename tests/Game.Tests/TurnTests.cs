@@ -92,6 +92,10 @@ public class TurnTests
 
         Assert.Equal(new[] { "PLAYER_TURN" }, States(o));
         List<Vector3> balls = Positions(o, "BallManager/selectedQuad"), arrows = Positions(o, "UI/MUIArrowDraw(Clone)");
+        // Without a finger image the drag still draws and shoots.
+        string noFinger = PlayRunner.Run(Match + "set UI/MUIArrowDraw(Clone) MUIArrowDraw.imageFinger null\ndrag 0 -100\nwait 0.5\n");
+        Assert.Contains("[audio] ball_shoot", noFinger);
+        Assert.DoesNotContain("[exception]", noFinger);
         Assert.NotEqual(balls[0], balls[1]);
         for (int i = 0; i < 2; i++)
         {
@@ -177,8 +181,8 @@ public class TurnTests
         string Turn(string setup) => PlayRunner.Run(Match + "set - BallAI.aiType SMART\n" + setup + "set GameManager GameManager.state ENEMY_TURN\nwait 1.5\n" + State);
         string skill = Turn("");
         string breakUp = Turn("call BallManager BallManager.FillBall 3,0.5,-4 0\nwait 0.1\n");
-        // The last enemy ball is turned square to the board, so SKILL's line checks would hit balls and walls.
-        string defence = Turn(KillEnemy + KillEnemy + "set BallManager/enemyGroup/EnemyBall(Clone) Transform.rotation 0,0,0\n");
+        // With one enemy ball left it defends.
+        string defence = Turn(KillEnemy + KillEnemy);
 
         Assert.Contains("中间穿过的球数", skill);
         Assert.DoesNotContain("贴近球的有", skill);
@@ -190,5 +194,10 @@ public class TurnTests
         {
             Assert.Matches(@"ENEMY TURN\n(.*\n)*\[audio\] ball_shoot volume [\d.]+\nENEMY_WAIT", o);
         }
+        // The line checks aim along the world heading to the target, whichever way the shooting ball has rolled.
+        string line = PlayRunner.Run("add From GameObject\nset From Transform.position 30,0.5,5\nset From Transform.rotation 0,90,0\n" +
+            "add Mid SphereCollider\nset Mid Transform.position 30,0.5,0\nadd To SphereCollider\nset To Transform.position 30,0.5,-5\n" +
+            "call - BallAI.CheckBallToBall From To 1\nset Mid GameObject.layer 9\ncall - BallAI.CheckBallWillStopByWall From To\ncall - BallAI.CheckBallToWall From To\n");
+        Assert.Contains("中间穿过的球数\n1\nTrue\nTrue\n", line);
     }
 }

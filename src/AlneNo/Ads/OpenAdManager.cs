@@ -60,8 +60,8 @@ namespace AlneNo.Ads
         public bool isRewardVideoAdLoaded => this.rewardAd != null;
 
         /// <summary>
-        /// Callers attach with += and detach with -=. Invoke is called on these without a null
-        /// check, so a completion or reward with no subscriber throws.
+        /// Callers attach with += and detach with -=. A completion or reward with no subscriber
+        /// raises nothing.
         /// </summary>
         public UnityAction OnVideoComplete;
         public UnityAction OnVideoStart;
@@ -113,7 +113,7 @@ namespace AlneNo.Ads
                 .Build();
             // The result arrives in NativeAdListener.OnNativeAdLoad. A failed request is only
             // logged and is not retried.
-            AdNative.LoadNativeAd(slot, new NativeAdListener(this));
+            AdNative.LoadNativeAd(slot, new NativeAdListener(this, true));
         }
 
         public void LoadNativeIntersititialAd()
@@ -135,7 +135,7 @@ namespace AlneNo.Ads
                 .SetNativeAdType(AdSlotType.InteractionAd)
                 .SetAdCount(1)
                 .Build();
-            AdNative.LoadNativeAd(slot, new NativeAdListener(this));
+            AdNative.LoadNativeAd(slot, new NativeAdListener(this, false));
         }
 
         /// <summary> 
@@ -201,7 +201,7 @@ namespace AlneNo.Ads
         }
 
         /// <summary>
-        /// True means skip the ad. Without useProb this always returns true. With useProb the
+        /// True means skip the ad. Without useProb this always returns false. With useProb the
         /// counter runs down to zero, then one show is allowed and the counter is reset to the
         /// maximum.
         /// </summary>
@@ -223,7 +223,7 @@ namespace AlneNo.Ads
                     return false;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace AlneNo.Ads
         {
             if (mBannerAd != null)
             {
-                this.mNativeAdManager.Call("destroyBannerAd");
+                GetNativeAdManager().Call("destroyBannerAd");
                 mBannerAd = null;
             }
             // Always requests a replacement. A held banner has just been cleared, so the load
@@ -454,9 +454,11 @@ namespace AlneNo.Ads
         private sealed class NativeAdListener : INativeAdListener
         {
             private OpenAdManager adManager;
-            public NativeAdListener(OpenAdManager adm)
+            private bool isBanner;
+            public NativeAdListener(OpenAdManager adm, bool isBanner)
             {
                 this.adManager = adm;
+                this.isBanner = isBanner;
             }
             public void OnError(int code, string message)
             {
@@ -467,13 +469,13 @@ namespace AlneNo.Ads
             public void OnNativeAdLoad(AndroidJavaObject list, NativeAd ad)
             {
                 // An empty list leaves both fields as they were, so the loaded flags do not
-                // change.
+                // change. The ad goes to the field of the kind that was requested.
                 if (list.Call<int>("size") > 0)
                 {
                     //原生横幅广告 横屏展示时 需要使用 NativeAdManager/showNativeBannerAd()
-                    adManager.mBannerAd = list.Call<AndroidJavaObject>("get", 0);
+                    if (isBanner) adManager.mBannerAd = list.Call<AndroidJavaObject>("get", 0);
                     //原生插页广告 横屏展示时 需要使用  NativeAdManager/showNativeIntersititialAd()
-                    adManager.mIntersititialAd = list.Call<AndroidJavaObject>("get", 0);
+                    else adManager.mIntersititialAd = list.Call<AndroidJavaObject>("get", 0);
                 }
                 Debug.Log("OnNativeAdLoad");
                 adManager.debugText = "OnNativeAdLoad";
@@ -562,7 +564,7 @@ namespace AlneNo.Ads
                 adManager.LoadRewardAd();
                 // Raised after the reload request, so subscribers still see isRewardVideoAdLoaded
                 // as false until the new ad arrives.
-                adManager.OnVideoComplete.Invoke();
+                adManager.OnVideoComplete?.Invoke();
             }
 
             public void OnVideoError()
@@ -572,15 +574,18 @@ namespace AlneNo.Ads
             }
 
             /// <summary>
-            /// Raises OnVideoReward. In RewardVideoAdCtrl only this event grants the reward, and
-            /// completion alone grants nothing.
+            /// Raises OnVideoReward, for a verified reward only. In RewardVideoAdCtrl only this event
+            /// grants the reward, and completion alone grants nothing.
             /// </summary>
             public void OnRewardVerify(bool rewardVerify, int rewardAmount, string rewardName)
             {
                 Debug.Log("verify:" + rewardVerify + " amount:" + rewardAmount + " name:" + rewardName);
                 //原先结算在OnVideoComplete 为了避免广告播放中途退出等问题
                 //需要拿到验证才算
-                adManager.OnVideoReward.Invoke();
+                if (rewardVerify)
+                {
+                    adManager.OnVideoReward?.Invoke();
+                }
             }
         }
 

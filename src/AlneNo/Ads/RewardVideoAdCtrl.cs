@@ -34,8 +34,8 @@ namespace AlneNo.Ads
         void OnEnable()
         {
             if (closeAd) return;
-            // Every enabled controller subscribes, so one reward reaches all of them. Disabling
-            // the controller detaches it.
+            // Every enabled controller subscribes, but only the one whose PlayAd started the ad
+            // takes its reward. Disabling the controller detaches it.
             SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoReward += _OnVideoReward;
             SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoComplete += _OnVideoCompleted;
         }
@@ -52,6 +52,8 @@ namespace AlneNo.Ads
         }
         void _OnVideoReward()
         {
+            if (!hasPlayOnceAd) return;
+            hasPlayOnceAd = false;
             AnalyticsEvent.AdComplete(true, null, adTag);
 
             // With the default options, Unity logs an error if no component on this object has
@@ -68,6 +70,7 @@ namespace AlneNo.Ads
         {
             // AdStart is sent even when no ad is loaded and ShowRewardAd returns early.
             AnalyticsEvent.AdStart(true, null, adTag);
+            hasPlayOnceAd = true;
             SingletonMonoBehaviour<OpenAdManager>.Instance.ShowRewardAd();
         }
     }
