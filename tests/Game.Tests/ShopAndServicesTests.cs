@@ -41,7 +41,8 @@ public class ShopAndServicesTests
     [Fact]
     public void FreeCapsuleWaitsForTimerThenRewardedAdGrantsSkin()
     {
-        long longAgo = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds - 100000;
+        long now = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        long longAgo = now - 100000;
         string output = PlayRunner.Run(
             "click shop\nwait 1\n" +
             $"call {Shop}/adButton UISwitchChild.index\ncall {Shop}/adButton/wait Text.text\nclick ads\n" +
@@ -59,7 +60,7 @@ public class ShopAndServicesTests
         Assert.Matches("adButton  UISwitchChild=1\n      wait  \"00:01:2\\d\"", output);
 
         // After a month away the capsule is ready; only the controller that played the ad takes its reward.
-        long monthAgo = (long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds - 30L * 24 * 3600 * 1000;
+        long monthAgo = now - 30L * 24 * 3600 * 1000;
         string ready = $"set - GameData.freeGiftTimeStamp {monthAgo}\nclick shop\nwait 1\ncall {Shop}/adButton UISwitchChild.index\nclick ads\nwait 4\n";
         string twoControllers = PlayRunner.Run("add Other RewardVideoAdCtrl\n" + ready);
         Assert.Contains("StoreOpened Soft {name: MUIGameShop(Clone)}\n0\n", twoControllers);

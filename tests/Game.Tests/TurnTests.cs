@@ -92,16 +92,16 @@ public class TurnTests
 
         Assert.Equal(new[] { "PLAYER_TURN" }, States(o));
         List<Vector3> balls = Positions(o, "BallManager/selectedQuad"), arrows = Positions(o, "UI/MUIArrowDraw(Clone)");
-        // Without a finger image the drag still draws and shoots.
-        string noFinger = PlayRunner.Run(Match + "set UI/MUIArrowDraw(Clone) MUIArrowDraw.imageFinger null\ndrag 0 -100\nwait 0.5\n");
-        Assert.Contains("[audio] ball_shoot", noFinger);
-        Assert.DoesNotContain("[exception]", noFinger);
         Assert.NotEqual(balls[0], balls[1]);
         for (int i = 0; i < 2; i++)
         {
             Vector2 expected = Project(o, balls[i]);
             Assert.True(Vector2.Distance(expected, new Vector2(arrows[i].X, arrows[i].Y)) < 0.5f, "arrow at " + arrows[i] + ", ball on screen at " + expected);
         }
+        // Without a finger image the drag still draws and shoots.
+        string noFinger = PlayRunner.Run(Match + "set UI/MUIArrowDraw(Clone) MUIArrowDraw.imageFinger null\ndrag 0 -100\nwait 0.5\n");
+        Assert.Contains("[audio] ball_shoot", noFinger);
+        Assert.DoesNotContain("[exception]", noFinger);
     }
 
     [Fact]
