@@ -49,8 +49,8 @@ public class Ball : MonoBehaviour
             // Only hits loud enough to make a sound add to hitCount.
             hitCount++;
             volume = Mathf.Clamp(volume, 0.1f, 1f);
-            SingletonMonoBehaviour<AudioManager>.Instance.Play("ball_bump", volume);
-            SingletonMonoBehaviour<VibrationController>.Instance.Haptic(HapticTypes.LightImpact);
+            AudioManager.Instance.Play("ball_bump", volume);
+            VibrationController.Instance.Haptic(HapticTypes.LightImpact);
         }
         else if (other.gameObject.CompareTag("Wall"))
         {
@@ -63,8 +63,8 @@ public class Ball : MonoBehaviour
 
             // Wall hits are clamped to at least 0.3 so any audible wall crash is clearly heard.
             volume = Mathf.Clamp(volume, 0.3f, 1f);
-            SingletonMonoBehaviour<AudioManager>.Instance.Play("ball_crash", volume);
-            SingletonMonoBehaviour<VibrationController>.Instance.Haptic(HapticTypes.LightImpact);
+            AudioManager.Instance.Play("ball_crash", volume);
+            VibrationController.Instance.Haptic(HapticTypes.LightImpact);
         }else if (other.gameObject.CompareTag("Sea"))
         {
             CheckDestroy();
@@ -79,7 +79,7 @@ public class Ball : MonoBehaviour
         if (isFalldown)
             return;
         isFalldown = true;
-        SingletonMonoBehaviour<AudioManager>.Instance.Play("ball_out");
+        AudioManager.Instance.Play("ball_out");
         // The parent is told before the ball is destroyed, with this ball's owner id.
         SendMessageUpwards("OnChildBallDestroy", BallID);
         Destroy(gameObject);

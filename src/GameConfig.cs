@@ -67,7 +67,7 @@ public class GameConfig {
 
 
     public static int GetLevelUpNeedCount() {
-        return GetLevelUpNeedCount(SolrotixUtils.Singleton<GameData>.Instance.level);
+        return GetLevelUpNeedCount(GameData.Instance.level);
     }
 
     /// <summary>
@@ -175,7 +175,7 @@ public class GameConfig {
                 continue;
             }
 
-            if (!SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(i)) {
+            if (!GameData.Instance.IsSkinUnlock(i)) {
                 dropList.Add(i);
             }
             else {

@@ -82,35 +82,35 @@ public class GameManager : MonoBehaviour{
         Instance = this;
         if (!firstEnterGameLoad) {
             firstEnterGameLoad = true;
-            SolrotixUtils.Singleton<GameData>.Instance.LoadGameData();
-            SolrotixUtils.SingletonMonoBehaviour<VibrationController>.Instance.Init();
-            SolrotixUtils.SingletonMonoBehaviour<OpenAdManager>.Instance.LoadNativeBannerAd();
-            SolrotixUtils.SingletonMonoBehaviour<OpenAdManager>.Instance.LoadRewardAd();
-            SolrotixUtils.SingletonMonoBehaviour<OpenAdManager>.Instance.LoadFullScreenVideoAd();
+            GameData.Instance.LoadGameData();
+            VibrationController.Instance.Init();
+            OpenAdManager.Instance.LoadNativeBannerAd();
+            OpenAdManager.Instance.LoadRewardAd();
+            OpenAdManager.Instance.LoadFullScreenVideoAd();
         }
     }
 
     [ContextMenu("获得1000金币")]
     void GetGold() {
-        SolrotixUtils.Singleton<GameData>.Instance.coins += 1000;
+        GameData.Instance.coins += 1000;
     }
 
     [ContextMenu("初始化游戏存档")]
     void InitSaveData() {
-        SolrotixUtils.Singleton<GameData>.Instance.Init();
+        GameData.Instance.Init();
     }
 
     [ContextMenu("完整化游戏存档")]
     void FinishSaveData() {
-        SolrotixUtils.Singleton<GameData>.Instance.Init();
+        GameData.Instance.Init();
         for (int i = 0; i < 21; i++) {
-            SolrotixUtils.Singleton<GameData>.Instance.UnlockBoard(i);
+            GameData.Instance.UnlockBoard(i);
         }
 
         for (int i = 0; i < 6; i++) {
-            SolrotixUtils.Singleton<GameData>.Instance.UnlockScene(i);
+            GameData.Instance.UnlockScene(i);
         }
-        SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+        GameData.Instance.SaveGameData();
     }
 
     void OnEnable() {
@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour{
         
         BallManager.Instance.UnFreezeBall();
         
-        SolrotixUtils.Singleton<BallAI>.Instance.GetAIResult(out outAngle , out outPower);
+        BallAI.Instance.GetAIResult(out outAngle , out outPower);
         
         BallManager.Instance.ShootControlBall(outAngle , outPower);
         if (this.state == STATE.ENEMY_TURN) {
@@ -168,14 +168,14 @@ public class GameManager : MonoBehaviour{
     }
 
     void Start() {
-        StaticModelManager.Instance.SetBallSkin(SolrotixUtils.Singleton<GameData>.Instance.selectSkin);
+        StaticModelManager.Instance.SetBallSkin(GameData.Instance.selectSkin);
         if (AutoStartSkipMenu) {
             AutoStartSkipMenu = false;
             Destroy(this.uiGameHome);
             this.StartGame();
         }
         else {
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("home" , 0.6f , true , 0.5f);
+            AudioManager.Instance.PlayBGM("home" , 0.6f , true , 0.5f);
         }
     }
 
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour{
 
     public void StartGameDelay() {
         this.bannerAd.gameObject.SetActive(true);
-        int playerLevel = SolrotixUtils.Singleton<GameData>.Instance.level;
+        int playerLevel = GameData.Instance.level;
         // Random.Range with ints excludes its max, so the offset is -5 to 4. The result is clamped
         // to at least 1.
         this.enemyLevel = playerLevel + UnityEngine.Random.Range(-5 , 5);
@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour{
     private void ChangeCameraToBoard() {
         Vector3 originPos = new Vector3(0 , 18.32f , -4f);
         Vector3 originAngle = new Vector3(85.2f , 0 , 0);
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.StopBGM(true , 1f);
+        AudioManager.Instance.StopBGM(true , 1f);
         // The camera swoops past its resting z and pulls back, and it overshoots the pitch by 1.5
         // degrees then settles. GAME_START is set only when the rotation chain finishes, so play
         // waits for the intro.
@@ -241,8 +241,8 @@ public class GameManager : MonoBehaviour{
                 this.mainCamera.transform.DORotate(originAngle , 0.8f ,RotateMode.Fast)
                     .SetEase(Ease.OutSine).onComplete = () => {
                         this.state = STATE.GAME_START;
-                        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("level" , 0.3f , true , 0.5f);
-                        SolrotixUtils.SingletonMonoBehaviour<VibrationController>.Instance.Impact();
+                        AudioManager.Instance.PlayBGM("level" , 0.3f , true , 0.5f);
+                        VibrationController.Instance.Impact();
                 };
             };
 
@@ -250,43 +250,43 @@ public class GameManager : MonoBehaviour{
     }
 
     void ChangeTurn(int UID) {
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play(UID == 0 ? "player_turn" : "enemy_turn" , 1f);
+        AudioManager.Instance.Play(UID == 0 ? "player_turn" : "enemy_turn" , 1f);
         MessageCenter.Instance.Emit("OnGameTurnChange" , UID == 0 ? "YOUR TURN" : "BLUE TURN" , UID);
         // The tutorial shows on the player's first turn only; saving right away keeps it from
         // reappearing after a crash.
-        if (UID == 0 && SolrotixUtils.Singleton<GameData>.Instance.tutorialFlag == 0) {
-            SolrotixUtils.Singleton<GameData>.Instance.tutorialFlag = 1;
+        if (UID == 0 && GameData.Instance.tutorialFlag == 0) {
+            GameData.Instance.tutorialFlag = 1;
             UIManager.Instance.CreateWindow<MUIGameTutorial>();
-            SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+            GameData.Instance.SaveGameData();
         }
         
     }
 
     void OnGameResult(bool playerWin = true) {
         this.bannerAd.gameObject.SetActive(false);
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.StopBGM(true , 0.3f);
+        AudioManager.Instance.StopBGM(true , 0.3f);
         // The winner's remaining balls go to analytics and to the result window.
         int ballRemain = 0;
-        SolrotixUtils.Singleton<GameData>.Instance.playCount++;
+        GameData.Instance.playCount++;
         if (playerWin) {
-            SolrotixUtils.Singleton<GameData>.Instance.winCount++;
-            SolrotixUtils.Singleton<GameData>.Instance.winStreak++;
+            GameData.Instance.winCount++;
+            GameData.Instance.winStreak++;
             ballRemain = BallManager.Instance.GetBallCount(0);
             int level = MapGenerator.lastGenerateIndex;
             AnalyticsEvent.LevelComplete(level, new Dictionary<string, object> {
                 {"ball", ballRemain}
             });
             BhvQuickMsgCenter.Emit("GameFinish" , "");
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("round_win" , 1f);
+            AudioManager.Instance.Play("round_win" , 1f);
         }
         else {
-            SolrotixUtils.Singleton<GameData>.Instance.winStreak = 0;
+            GameData.Instance.winStreak = 0;
             ballRemain = BallManager.Instance.GetBallCount(1);
             int level = MapGenerator.lastGenerateIndex;
             AnalyticsEvent.LevelFail(level , new  Dictionary<string , object>() {
                 {"ball" , ballRemain}
             });
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("round_lose" , 1f);
+            AudioManager.Instance.Play("round_lose" , 1f);
         }
 
         MUIGameResult ui = UIManager.Instance.CreateWindow<MUIGameResult>();
@@ -431,7 +431,7 @@ public class GameManager : MonoBehaviour{
     /// </summary>
     public void ResetGame(bool ignoreMenuStart=false) {
         AutoStartSkipMenu = ignoreMenuStart;
-        SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+        GameData.Instance.SaveGameData();
         UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
     }
 

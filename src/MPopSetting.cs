@@ -16,50 +16,50 @@ public class MPopSetting : MonoBehaviour
 
     void Start()
     {
-        vibrateToggle.isOn = SolrotixUtils.SingletonMonoBehaviour<VibrationController>.Instance.canVibrate;
-        soundToggle.isOn = SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.canPlaySound;
-        musicToggle.isOn = SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.canPlayMusic;
+        vibrateToggle.isOn = VibrationController.Instance.canVibrate;
+        soundToggle.isOn = AudioManager.Instance.canPlaySound;
+        musicToggle.isOn = AudioManager.Instance.canPlayMusic;
         _start_finished = true;
     }
 
     public void OnSetAudio(bool open)
     {
         // Reads the toggle rather than open, so the stored setting always mirrors the UI.
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.SetSoundOpen(soundToggle.isOn);
+        AudioManager.Instance.SetSoundOpen(soundToggle.isOn);
         if (soundToggle.isOn && _start_finished)
         {
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+            AudioManager.Instance.Play("btn_click");
         }
     }
     public void OnSetMusic(bool open)
     {
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.SetMusicOpen(musicToggle.isOn);
+        AudioManager.Instance.SetMusicOpen(musicToggle.isOn);
         if (musicToggle.isOn && _start_finished)
         {
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+            AudioManager.Instance.Play("btn_click");
         }
     }
 
     public void OnSetVibrate(bool open)
     {
-        SolrotixUtils.SingletonMonoBehaviour<VibrationController>.Instance.SetVibrate(vibrateToggle.isOn);
+        VibrationController.Instance.SetVibrate(vibrateToggle.isOn);
 
         // The click plays whether vibration is turned on or off; the impact plays only when it is
         // turned on.
         if (_start_finished)
         {
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+            AudioManager.Instance.Play("btn_click");
         }
 
         if (vibrateToggle.isOn && _start_finished)
         {
-            SolrotixUtils.SingletonMonoBehaviour<VibrationController>.Instance.Impact();
+            VibrationController.Instance.Impact();
         }
     }
 
     public void OnPrivacySetting()
     {
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+        AudioManager.Instance.Play("btn_click");
         Application.OpenURL("https://www.game-studio.example/service/privacy.html");
     }
 
@@ -68,7 +68,7 @@ public class MPopSetting : MonoBehaviour
     {
         if (type == "close")
         {
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_close");
+            AudioManager.Instance.Play("btn_close");
             // Flushes PlayerPrefs to disk on close, so anything written there is persisted.
             PlayerPrefs.Save();
         }

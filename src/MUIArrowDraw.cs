@@ -132,7 +132,7 @@ public class MUIArrowDraw : MonoBehaviour
                 return;
             }
             // Listeners receive power in 0..1 and the angle in degrees.
-            SolrotixUtils.Singleton<MessageCenter>.Instance.Emit("OnArrowDragFinish", lastPower, lastAngle);
+            MessageCenter.Instance.Emit("OnArrowDragFinish", lastPower, lastAngle);
         }
     }
 }

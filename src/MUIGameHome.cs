@@ -21,9 +21,9 @@ public class MUIGameHome : MonoBehaviour
 
     private void UpdateGameData()
     {
-        achIcon.index = SolrotixUtils.Singleton<GameData>.Instance.level;
-        achLevelRoller.targetValue = SolrotixUtils.Singleton<GameData>.Instance.level;
-        inputField.text = SolrotixUtils.Singleton<GameData>.Instance.userName;
+        achIcon.index = GameData.Instance.level;
+        achLevelRoller.targetValue = GameData.Instance.level;
+        inputField.text = GameData.Instance.userName;
     }
 
     private void CheckButtonGroupTips()
@@ -38,17 +38,17 @@ public class MUIGameHome : MonoBehaviour
                 case "shop":
                     // The shop tip shows when a draw is affordable, or when the timestamp gap
                     // reaches FreeGiftTimeSecond × 1000; for example, 3600 s becomes 3,600,000.
-                    if (SolrotixUtils.Singleton<GameData>.Instance.coins >= GameConfig.GashaponPrice)
+                    if (GameData.Instance.coins >= GameConfig.GashaponPrice)
                     {
                         isActive = true;
                     }
-                    else if ((SolrotixUtils.Singleton<GameData>.Instance.GetTimeStamp() - SolrotixUtils.Singleton<GameData>.Instance.freeGiftTimeStamp) >= GameConfig.FreeGiftTimeSecond * 1000)
+                    else if ((GameData.Instance.GetTimeStamp() - GameData.Instance.freeGiftTimeStamp) >= GameConfig.FreeGiftTimeSecond * 1000)
                     {
                         isActive = true;
                     }
                     break;
                 case "skin":
-                    isActive = SolrotixUtils.Singleton<GameData>.Instance.hasNewSkin;
+                    isActive = GameData.Instance.hasNewSkin;
                     break;
                 case "no_ads":
                     break;
@@ -82,7 +82,7 @@ public class MUIGameHome : MonoBehaviour
     public void OnButtonDown(string type)
     {
         // Every button plays the click, including buttons with no action.
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+        AudioManager.Instance.Play("btn_click");
         if (type == "rank")
         {
             
@@ -102,13 +102,13 @@ public class MUIGameHome : MonoBehaviour
         }
         else if (type == "mod_name")
         {
-            SolrotixUtils.Singleton<GameData>.Instance.userName = inputField.text;
-            SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+            GameData.Instance.userName = inputField.text;
+            GameData.Instance.SaveGameData();
         }
         else if (type == "start")
         {
             // Start keeps the name in GameData without calling SaveGameData, unlike mod_name.
-            SolrotixUtils.Singleton<GameData>.Instance.userName = inputField.text;
+            GameData.Instance.userName = inputField.text;
             // The game starts only after the closing pop animation finishes.
             GetComponent<UIPopAnimate>().PopEnd(delegate ()
             {

@@ -97,22 +97,22 @@ public class MUIGameResult : MonoBehaviour
         }
 
         // 起始化等级条
-        levelAmountBar.curCount = SolrotixUtils.Singleton<GameData>.Instance.levelExp;
+        levelAmountBar.curCount = GameData.Instance.levelExp;
         levelAmountBar.maxCount = GameConfig.GetLevelUpNeedCount();
 
         // 初始化等级
-        levelText.text = "Lv." + SolrotixUtils.Singleton<GameData>.Instance.level;
-        achIconFrame.index = SolrotixUtils.Singleton<GameData>.Instance.level;
+        levelText.text = "Lv." + GameData.Instance.level;
+        achIconFrame.index = GameData.Instance.level;
         achLight.gameObject.SetActive(false);
         achIconFrame.GetComponent<Coffee.UIExtensions.UIShiny>().enabled = false;
 
         // 初始化金钱奖励
-        int rewardCoins = GameConfig.GetBattleRewardCoin(isGameWin, GameManager.Instance.enemyLevel, SolrotixUtils.Singleton<GameData>.Instance.level, ballCount);
+        int rewardCoins = GameConfig.GetBattleRewardCoin(isGameWin, GameManager.Instance.enemyLevel, GameData.Instance.level, ballCount);
         winPrizeNumber.targetValue = rewardCoins;
         // Coins are added and saved immediately, before the roll-up animation plays, so closing
         // early still keeps the reward.
-        SolrotixUtils.Singleton<GameData>.Instance.coins += rewardCoins;
-        SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+        GameData.Instance.coins += rewardCoins;
+        GameData.Instance.SaveGameData();
 
         // 初始化动画
         for (int i=0; i < rewardPanel.transform.childCount; i++)
@@ -142,11 +142,11 @@ public class MUIGameResult : MonoBehaviour
             {
                 if (isGameWin)
                 {
-                    SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("point_up" + _delayGetBallCount);
+                    AudioManager.Instance.Play("point_up" + _delayGetBallCount);
                     // Cycles the sound suffix 0..4, so the sixth ball reuses "point_up0".
                     _delayGetBallCount = (_delayGetBallCount + 1) % 5;
 
-                    SolrotixUtils.Singleton<GameData>.Instance.levelExp += 1;
+                    GameData.Instance.levelExp += 1;
                     OnCheckPlayerLevelUp();
                 }
             };
@@ -161,8 +161,8 @@ public class MUIGameResult : MonoBehaviour
     /// </summary>
     void CheckFreeGiftShow()
     {
-        if (SolrotixUtils.Singleton<GameData>.Instance.GetTimeStamp() - 
-            SolrotixUtils.Singleton<GameData>.Instance.freeGiftTimeStamp < (GameConfig.FreeGiftTimeSecond * 1000))
+        if (GameData.Instance.GetTimeStamp() - 
+            GameData.Instance.freeGiftTimeStamp < (GameConfig.FreeGiftTimeSecond * 1000))
             return;
         
         bonusFreeGift.gameObject.SetActive(true);
@@ -213,26 +213,26 @@ public class MUIGameResult : MonoBehaviour
         if (isLevelUpFinish)
             return;
 
-        levelAmountBar.curCount = SolrotixUtils.Singleton<GameData>.Instance.levelExp;
-        if (SolrotixUtils.Singleton<GameData>.Instance.levelExp >= GameConfig.GetLevelUpNeedCount())
+        levelAmountBar.curCount = GameData.Instance.levelExp;
+        if (GameData.Instance.levelExp >= GameConfig.GetLevelUpNeedCount())
         {
             // Experience resets to 0 instead of carrying over, so points beyond the threshold are
             // dropped.
-            SolrotixUtils.Singleton<GameData>.Instance.levelExp = 0;
-            SolrotixUtils.Singleton<GameData>.Instance.level++;
+            GameData.Instance.levelExp = 0;
+            GameData.Instance.level++;
 
             // Runs after the increment, so the unlock is looked up for the new level.
-            LevelUpUnlock(SolrotixUtils.Singleton<GameData>.Instance.level);
+            LevelUpUnlock(GameData.Instance.level);
 
-            SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+            GameData.Instance.SaveGameData();
 
-            levelText.text = "Lv." + SolrotixUtils.Singleton<GameData>.Instance.level.ToString();
-            achIconFrame.index = SolrotixUtils.Singleton<GameData>.Instance.level;
+            levelText.text = "Lv." + GameData.Instance.level.ToString();
+            achIconFrame.index = GameData.Instance.level;
 
             levelupStateBar.gameObject.SetActive(true);
             achLight.gameObject.SetActive(true);
 
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("levelup");
+            AudioManager.Instance.Play("levelup");
 
             for (int i = 0; i < levelPanel.transform.childCount; i++)
                 levelPanel.transform.GetChild(i).transform.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.5f, 10);
@@ -274,11 +274,11 @@ public class MUIGameResult : MonoBehaviour
 
     void OnBattleDataUpdate()
     {
-        float wins = (float)SolrotixUtils.Singleton<GameData>.Instance.winCount;
-        float fights = (float)SolrotixUtils.Singleton<GameData>.Instance.playCount;
+        float wins = (float)GameData.Instance.winCount;
+        float fights = (float)GameData.Instance.playCount;
         // With playCount 0 this gives NaN or infinity; for example, 3 wins in 4 fights gives 0.75.
         float rate = wins / fights;
-        int streak = SolrotixUtils.Singleton<GameData>.Instance.winStreak;
+        int streak = GameData.Instance.winStreak;
 
         textStreakRollNumber.targetValue = streak;
         textRateRollNumber.targetValue = rate;

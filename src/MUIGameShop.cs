@@ -41,12 +41,12 @@ public class MUIGameShop : MonoBehaviour
 
     public void GetGashapon()
     {
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("gashapon_collide");
+        AudioManager.Instance.Play("gashapon_collide");
 
         gashaponAni.Play();
         gashaponBallAni.Play();
 
-        int rndSkinId = SolrotixUtils.Singleton<SolrotixUtils.MyRandom>.Instance.GetListRandom(GameConfig.GetSkinDropList());
+        int rndSkinId = SolrotixUtils.MyRandom.Instance.GetListRandom(GameConfig.GetSkinDropList());
         lastGetSkinId = rndSkinId;
         // Star rating 1..5 maps to capsule colour frame 0..4.
         dropBall.index = GameConfig.GetBallRate(rndSkinId) - 1;
@@ -60,7 +60,7 @@ public class MUIGameShop : MonoBehaviour
 
     public void OnGashaponFinished()
     {
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("gashapon_drop");
+        AudioManager.Instance.Play("gashapon_drop");
 
         buyButton.interactable = true;
         
@@ -73,8 +73,7 @@ public class MUIGameShop : MonoBehaviour
     /// </summary>
     public void OnUpdateAdWaitTime()
     {
-        long diffTimeStampNow = SolrotixUtils.Singleton<GameData>.Instance.GetTimeStampOffsetNow(SolrotixUtils.Singleton<GameData>.
-            Instance.freeGiftTimeStamp);
+        long diffTimeStampNow = GameData.Instance.GetTimeStampOffsetNow(GameData.Instance.freeGiftTimeStamp);
         // A difference above the int range is capped, so a long absence counts as the full period
         // passed; one below it is treated as zero elapsed time, which means waiting the full period.
         if (diffTimeStampNow > int.MaxValue)
@@ -90,9 +89,9 @@ public class MUIGameShop : MonoBehaviour
 
         // A zero or negative timestamp means the timer has never started; it starts now, so the
         // first video needs a full wait.
-        if (SolrotixUtils.Singleton<GameData>.Instance.freeGiftTimeStamp <= 0)
+        if (GameData.Instance.freeGiftTimeStamp <= 0)
         {
-            SolrotixUtils.Singleton<GameData>.Instance.freeGiftTimeStamp = SolrotixUtils.Singleton<GameData>.Instance.GetTimeStamp();
+            GameData.Instance.freeGiftTimeStamp = GameData.Instance.GetTimeStamp();
             diffTimeStamp = 0;
         }
 
@@ -114,7 +113,7 @@ public class MUIGameShop : MonoBehaviour
     /// </summary>
     public void OnRewardVideoAdFinish()
     {
-        SolrotixUtils.Singleton<GameData>.Instance.freeGiftTimeStamp = SolrotixUtils.Singleton<GameData>.Instance.GetTimeStamp();
+        GameData.Instance.freeGiftTimeStamp = GameData.Instance.GetTimeStamp();
         adButton.GetComponent<UISwitchChild>().index = 1;
         OnUpdateAdWaitTime();
         GetGashapon();
@@ -128,23 +127,23 @@ public class MUIGameShop : MonoBehaviour
                 break;
             case "buy":
 
-                if (SolrotixUtils.Singleton<GameData>.Instance.coins >= GameConfig.GashaponPrice)
+                if (GameData.Instance.coins >= GameConfig.GashaponPrice)
                 {
                     // Coins are deducted here but not saved; the save happens later in
                     // MUIGetSkin.Init.
-                    SolrotixUtils.Singleton<GameData>.Instance.coins -= GameConfig.GashaponPrice;
-                    SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_buy");
+                    GameData.Instance.coins -= GameConfig.GashaponPrice;
+                    AudioManager.Instance.Play("btn_buy");
                     AnalyticsEvent.Custom("BUY_BALL");
                     GetGashapon();
                 }
                 else
                 {
-                    SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_error");
+                    AudioManager.Instance.Play("btn_error");
                 }
 
                 break;
             case "close":
-                SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+                AudioManager.Instance.Play("btn_click");
                 GetComponent<UIPopAnimate>().PopEnd();
                 break;
         }

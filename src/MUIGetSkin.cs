@@ -33,11 +33,11 @@ public class MUIGetSkin : MonoBehaviour
 
     void ReturnPlayerGold()
     {
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("reward_coin");
+        AudioManager.Instance.Play("reward_coin");
         changeToGold.gameObject.SetActive(true);
         changeToGold.transform.localScale = Vector3.zero;
         changeToGoldText.targetValue = _back_gold;
-        SolrotixUtils.Singleton<GameData>.Instance.coins += _back_gold;
+        GameData.Instance.coins += _back_gold;
         changeToGold.transform.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.InOutBack);
         _back_gold = 0;
     }
@@ -47,7 +47,7 @@ public class MUIGetSkin : MonoBehaviour
         achLight.gameObject.SetActive(false);
         continueButton.gameObject.SetActive(false);
 
-        if (SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(skinId))
+        if (GameData.Instance.IsSkinUnlock(skinId))
         {
             titleText.text = "";
             // Duplicate refund is 50 per star plus 50; for example, a 3-star skin gives 200.
@@ -58,13 +58,13 @@ public class MUIGetSkin : MonoBehaviour
         {
             // The save at the end of Init persists this unlock together with any coins deducted by
             // the shop.
-            SolrotixUtils.Singleton<GameData>.Instance.UnlockSkin(skinId, true);
+            GameData.Instance.UnlockSkin(skinId, true);
         }
 
         gashaponBallColor.index = GameConfig.GetBallRate(skinId) - 1;
         ShowSkinInfo(skinId);
         
-        SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+        GameData.Instance.SaveGameData();
     }
 
     void ShowSkinInfo(int skinId)
@@ -79,7 +79,7 @@ public class MUIGetSkin : MonoBehaviour
         titleText.DOColor(Color.white, 0.5f).SetDelay(showDelay-0.5f).From(Color.yellow, true);
         titleText.transform.DOScale(new Vector3(1, 1, 1), 0.2f).SetEase(Ease.OutBack).From(new Vector3(4, 0, 0), true).SetDelay(showDelay - 0.5f).onComplete = () =>
         {
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("gashapon_open");
+            AudioManager.Instance.Play("gashapon_open");
 
             PlayGetParticle(star);
 
@@ -89,7 +89,7 @@ public class MUIGetSkin : MonoBehaviour
             // Only skins with three or more stars play the extra star sound.
             if (star > 2)
             {
-                SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.DelayPlay(0.5f, "get_star" + star);
+                AudioManager.Instance.DelayPlay(0.5f, "get_star" + star);
             }
 
             continueButton.gameObject.SetActive(true);
@@ -111,7 +111,7 @@ public class MUIGetSkin : MonoBehaviour
                 SetEase(Ease.OutBack).SetDelay(i * 0.1f + showDelay + 0.2f).
                 From(Vector3.zero, true);
             
-            SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.DelayPlay((i * 0.1f + showDelay), "point_up" + i);
+            AudioManager.Instance.DelayPlay((i * 0.1f + showDelay), "point_up" + i);
         }
         rareText.text = GetRaceText(star);
         rareText.color = Color.white;
@@ -178,7 +178,7 @@ public class MUIGetSkin : MonoBehaviour
             case "buy":
                 break;
             case "close":
-                SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.DelayPlay(0.1f, "pop_end", 0.5f);
+                AudioManager.Instance.DelayPlay(0.1f, "pop_end", 0.5f);
                 GetComponent<UIPopAnimate>().PopEnd();
                 break;
         }

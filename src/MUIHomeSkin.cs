@@ -38,22 +38,22 @@ public class MUIHomeSkin : MonoBehaviour
 
     void Start ()
     {
-        OnCellBallSelected(SolrotixUtils.Singleton<GameData>.Instance.selectSkin);
+        OnCellBallSelected(GameData.Instance.selectSkin);
         // Opens the gallery on the page that holds the selected skin, for example skin 23 on page
         // 2.
-        int id = SolrotixUtils.Singleton<GameData>.Instance.selectSkin / 10;
+        int id = GameData.Instance.selectSkin / 10;
         ballPageView.PageTo(id, true);
     }
 
     public void OnCellBallSelected(int index)
     {
         // Locked skins can't be selected, but the pages still refresh.
-        if (SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(index))
+        if (GameData.Instance.IsSkinUnlock(index))
         {
-            SolrotixUtils.Singleton<GameData>.Instance.selectSkin = index;
+            GameData.Instance.selectSkin = index;
             ballStar.index = GameConfig.GetBallRate(index);
             StaticModelManager.Instance.SetBallSkin(index);
-            SolrotixUtils.Singleton<GameData>.Instance.hasNewSkin = false;
+            GameData.Instance.hasNewSkin = false;
         }
 
         UpdatePages();
@@ -65,11 +65,11 @@ public class MUIHomeSkin : MonoBehaviour
         {
             case "shop":
                 GetComponent<UIPopAnimate>().PopEnd();
-                SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+                AudioManager.Instance.Play("btn_click");
                 UIManager.Instance.CreateWindow<MUIGameShop>();
                 break;
             case "close":
-                SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click");
+                AudioManager.Instance.Play("btn_click");
                 GetComponent<UIPopAnimate>().PopEnd();
                 break;
         }

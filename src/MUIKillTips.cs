@@ -20,12 +20,12 @@ public class MUIKillTips : MonoBehaviour {
     {
         // Subscribes in OnEnable and unsubscribes in OnDisable, so an inactive banner never
         // receives events.
-        SolrotixUtils.Singleton<TelbeNex.MessageCenter>.Instance.On("OnGameKillBonus", OnGameKillBonus);
+        TelbeNex.MessageCenter.Instance.On("OnGameKillBonus", OnGameKillBonus);
     }
 
     void OnDisable()
     {
-        SolrotixUtils.Singleton<TelbeNex.MessageCenter>.Instance.Off("OnGameKillBonus", OnGameKillBonus);
+        TelbeNex.MessageCenter.Instance.Off("OnGameKillBonus", OnGameKillBonus);
     }
 
     void OnGameKillBonus(object _index, object _uid)
@@ -37,7 +37,7 @@ public class MUIKillTips : MonoBehaviour {
             index = 6;
 
         content.gameObject.SetActive(true);
-        SolrotixUtils.SingletonMonoBehaviour<AudioManager>.Instance.Play("shoot_good" + Mathf.Clamp(index,1,6));
+        AudioManager.Instance.Play("shoot_good" + Mathf.Clamp(index,1,6));
 
         killIcon.index = index;
         killNumber.index = index;

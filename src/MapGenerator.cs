@@ -55,7 +55,7 @@ public class MapGenerator : MonoBehaviour
     //解锁所有棋盘
     public void UnlockAllBoard ()
     {
-        var gameData = Singleton<GameData>.Instance;
+        var gameData = GameData.Instance;
         for (int i = 0; i < boardDataArr.Length; i++)
         {
             gameData.UnlockBoard(i);
@@ -64,9 +64,9 @@ public class MapGenerator : MonoBehaviour
 
     void CreateBoard ()
     {
-        var gameData = Singleton<GameData>.Instance;
+        var gameData = GameData.Instance;
 
-        var myRandom = Singleton<MyRandom>.Instance;
+        var myRandom = MyRandom.Instance;
 
         List<int> boardUnlockList = gameData.boardUnlock;
 
@@ -74,10 +74,10 @@ public class MapGenerator : MonoBehaviour
 
         // A newly unlocked board overrides the random pick once. It is then reset to -1, so later
         // rounds go back to random.
-        if(Singleton<GameData>.Instance.lastNewBoard != -1)
+        if(GameData.Instance.lastNewBoard != -1)
         {
-            index = Singleton<GameData>.Instance.lastNewBoard;
-            Singleton<GameData>.Instance.lastNewBoard = -1;
+            index = GameData.Instance.lastNewBoard;
+            GameData.Instance.lastNewBoard = -1;
         }
 
         print("选择的ID:" + index + "/" + boardUnlockList.Count);
@@ -109,7 +109,7 @@ public class MapGenerator : MonoBehaviour
 
     BoardData GetBoardRandom()
     {
-        var level = Singleton<GameData>.Instance.level;
+        var level = GameData.Instance.level;
         var canUseList = new List<BoardData>();
 
         for (int i = 0; i < boardDataArr.Length; i++)
@@ -133,12 +133,12 @@ public class MapGenerator : MonoBehaviour
 
     private void OnEnable()
     {
-        Singleton<MessageCenter>.Instance.On("OnGameStart", OnGameStart);
+        MessageCenter.Instance.On("OnGameStart", OnGameStart);
     }
 
     private void OnDisable()
     {
-        Singleton<MessageCenter>.Instance.Off("OnGameStart", OnGameStart);
+        MessageCenter.Instance.Off("OnGameStart", OnGameStart);
     }
 
     void CreateScene ()
@@ -146,7 +146,7 @@ public class MapGenerator : MonoBehaviour
         //清除旧的背景 始终保持一个
         TranformExtend.DestroyChildren(bgLayer.transform);
 
-        var bdata = Singleton<GameData>.Instance;
+        var bdata = GameData.Instance;
         // Scene ids are the positions of the true entries in sceneUnlock.
         List<int> sceneUnlockList = new List<int>();
         bool[] sceneUnlock = bdata.sceneUnlock;
@@ -158,13 +158,13 @@ public class MapGenerator : MonoBehaviour
             }
         }
 
-        int index = Singleton<MyRandom>.Instance.GetListRandom(sceneUnlockList);
+        int index = MyRandom.Instance.GetListRandom(sceneUnlockList);
 
         // A newly unlocked scene is shown once, then the flag goes back to -1.
-        if (Singleton<GameData>.Instance.lastNewScene != -1)
+        if (GameData.Instance.lastNewScene != -1)
         {
-            index = Singleton<GameData>.Instance.lastNewScene;
-            Singleton<GameData>.Instance.lastNewScene = -1;
+            index = GameData.Instance.lastNewScene;
+            GameData.Instance.lastNewScene = -1;
         }
         print("场景的ID:" + index + "/" + sceneUnlockList.Count);
 

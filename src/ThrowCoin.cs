@@ -20,11 +20,11 @@ public class ThrowCoin : MonoBehaviour
         var isUp = Random.Range(0f, 1f) > 0.5;
 
         // At level 2 or below the toss always comes up, so side 0 starts.
-        if(Singleton<GameData>.Instance.level <= 2)
+        if(GameData.Instance.level <= 2)
         {
             isUp = true;
         }
-        SingletonMonoBehaviour<AudioManager>.Instance.Play("coin_rotate");
+        AudioManager.Instance.Play("coin_rotate");
         transform.DOScale(new Vector3(3, 3, 3), 0.5f).From(new Vector3(0, 0, 0)).SetEase(Ease.InOutBack).onComplete = () =>
         {
             // Six full turns, plus 180 degrees for the down side. FastBeyond360 keeps the extra
@@ -39,7 +39,7 @@ public class ThrowCoin : MonoBehaviour
                                 // still runs.
                                 Destroy(gameObject);
 
-                                Singleton<MessageCenter>.Instance.Emit("OnThrowCoin", isUp ? 0 : 1);
+                                MessageCenter.Instance.Emit("OnThrowCoin", isUp ? 0 : 1);
                         };
                     };
         };

@@ -43,16 +43,16 @@ namespace TelbeNex
         {
             // Only centers whose eventTag equals tag receive this. The default tag pairs with the
             // default eventTag.
-            Singleton<MessageCenter>.Instance.Emit(EVENT_NAME + tag, message);
+            MessageCenter.Instance.Emit(EVENT_NAME + tag, message);
         }
         void OnEnable()
         {
-            Singleton<MessageCenter>.Instance.On(EVENT_NAME + eventTag, OnMessageReceive);
+            MessageCenter.Instance.On(EVENT_NAME + eventTag, OnMessageReceive);
         }
 
         void OnDisable()
         {
-            Singleton<MessageCenter>.Instance.Off(EVENT_NAME + eventTag, OnMessageReceive);
+            MessageCenter.Instance.Off(EVENT_NAME + eventTag, OnMessageReceive);
         }
 
         void OnMessageReceive(object _message)

@@ -25,9 +25,9 @@ namespace AlneNo.Ads
         void Start()
         {
             if (closeAd) return;
-            if (!SingletonMonoBehaviour<OpenAdManager>.Instance.isRewardVideoAdLoaded)
+            if (!OpenAdManager.Instance.isRewardVideoAdLoaded)
             {
-                SingletonMonoBehaviour<OpenAdManager>.Instance.LoadRewardAd();
+                OpenAdManager.Instance.LoadRewardAd();
             }
         }
 
@@ -36,15 +36,15 @@ namespace AlneNo.Ads
             if (closeAd) return;
             // Every enabled controller subscribes, but only the one whose PlayAd started the ad
             // takes its reward. Disabling the controller detaches it.
-            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoReward += _OnVideoReward;
-            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoComplete += _OnVideoCompleted;
+            OpenAdManager.Instance.OnVideoReward += _OnVideoReward;
+            OpenAdManager.Instance.OnVideoComplete += _OnVideoCompleted;
         }
 
         void OnDisable()
         {
             if (closeAd) return;
-            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoReward -= _OnVideoReward;
-            SingletonMonoBehaviour<OpenAdManager>.Instance.OnVideoComplete -= _OnVideoCompleted;
+            OpenAdManager.Instance.OnVideoReward -= _OnVideoReward;
+            OpenAdManager.Instance.OnVideoComplete -= _OnVideoCompleted;
         }
 
         void _OnVideoCompleted()
@@ -71,7 +71,7 @@ namespace AlneNo.Ads
             // AdStart is sent even when no ad is loaded and ShowRewardAd returns early.
             AnalyticsEvent.AdStart(true, null, adTag);
             hasPlayOnceAd = true;
-            SingletonMonoBehaviour<OpenAdManager>.Instance.ShowRewardAd();
+            OpenAdManager.Instance.ShowRewardAd();
         }
     }
 }
