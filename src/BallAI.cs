@@ -298,8 +298,7 @@ public class BallAI : Singleton<BallAI>
     /// <param name="power"></param>
     public bool CheckBallToWall(Transform from, Transform to)
     {
-        Vector3 center;
-        center = new Vector3();
+        Vector3 center = new Vector3();
         // The direction is rebuilt from the yaw alone, so any height difference between the balls
         // is ignored.
         float dAngle = Vector3.SignedAngle(Vector3.forward, (to.position - from.position), Vector3.up);
@@ -328,8 +327,7 @@ public class BallAI : Singleton<BallAI>
     public bool CheckBallWillStopByWall(Transform from, Transform to)
     {
         resPickedBalls.Clear();
-        Vector3 center;
-        center = new Vector3();
+        Vector3 center = new Vector3();
         float dAngle = Vector3.SignedAngle(Vector3.forward, (to.position - from.position), Vector3.up);
         center.x = Mathf.Sin(dAngle * Mathf.Deg2Rad) * 2;
         center.z = Mathf.Cos(dAngle * Mathf.Deg2Rad) * 2;
@@ -350,8 +348,7 @@ public class BallAI : Singleton<BallAI>
     public int CheckBallToBall(Transform from, Transform to , float disScaler = 1f)
     {
         resPickedBalls.Clear();
-        Vector3 center;
-        center = new Vector3();
+        Vector3 center = new Vector3();
         float dAngle = Vector3.SignedAngle(Vector3.forward, (to.position - from.position), Vector3.up);
         center.x = Mathf.Sin(dAngle * Mathf.Deg2Rad) * 2;
         center.z = Mathf.Cos(dAngle * Mathf.Deg2Rad) * 2;
@@ -390,8 +387,7 @@ public class BallAI : Singleton<BallAI>
         resDangerAngleArray.Clear();
         _cacheIdArray.Clear();
         resPickedBalls.Clear();
-        Vector3 center;
-        center = new Vector3();
+        Vector3 center = new Vector3();
         float dAngle = 0;
         int checkCount = 0;
 
@@ -453,8 +449,7 @@ public class BallAI : Singleton<BallAI>
     {
         resSafeAngleArray.Clear();
         resDangerAngleArray.Clear();
-        Vector3 center;
-        center = new Vector3();
+        Vector3 center = new Vector3();
         float dAngle = 0;
         int checkCount = 0;
         //8个射线
@@ -499,8 +494,7 @@ public class BallAI : Singleton<BallAI>
     {
         resSafeAngleArray.Clear();
         resDangerAngleArray.Clear();
-        Vector3 center;
-        center = new Vector3();
+        Vector3 center = new Vector3();
         float dAngle = 0;
         int checkCount = 0;
         //8个射线

@@ -219,8 +219,7 @@ public class BallManager : MonoBehaviour {
     /// <param name="power"></param>
     public void ShootControlBall(float angle ,float power)
     {
-        Vector3 force;
-        force = new Vector3();
+        Vector3 force = new Vector3();
         // Angle 0 pushes along +z and 90 along +x; e.g. power 1 at 90 degrees gives an impulse of
         // (50, 0, 0).
         force.z = 50f * power * Mathf.Cos((angle) * Mathf.Deg2Rad );

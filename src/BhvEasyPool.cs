@@ -18,7 +18,7 @@ public class BhvEasyPool : MonoBehaviour {
     {     
         //初始化cache
         for (int i = 0; i < initCacheSize; i++) {
-            GameObject obj = (GameObject)Instantiate(cloneObject);
+            GameObject obj = Instantiate(cloneObject);
             obj.SetActive(false);
             obj.transform.SetParent(this.transform);        //管理子类block
             stack.Push(obj);
@@ -51,7 +51,7 @@ public class BhvEasyPool : MonoBehaviour {
         if (stack.Count <= 0)
         {
             // An empty stack grows the pool rather than failing.
-            obj = (GameObject)Instantiate(cloneObject);
+            obj = Instantiate(cloneObject);
         }
         else {
             obj = stack.Pop();

@@ -256,8 +256,7 @@ public class BhvSine : MonoBehaviour {
 				val2 -= 180;
 			else if (val2 < -90)
 				val2 += 180;
-			Vector3 vec = new Vector3(val2, transform.localEulerAngles.y, transform.localEulerAngles.z); 
-			transform.localEulerAngles = vec;
+			transform.localEulerAngles = new Vector3(val2, transform.localEulerAngles.y, transform.localEulerAngles.z);
 			lastKnownValue = transform.localEulerAngles.x;
 			break;
 		case Movement.eulerY:

@@ -69,7 +69,7 @@ public class MUIArrowDraw : MonoBehaviour
             // Example: dragging right gives angle -90+180 = 90, which points the arrow left,
             // opposite the drag. shootAngle mirrors this about z, giving 270.
             float angle = Vector3.SignedAngle(Vector3.up, dragVector.normalized, Vector3.forward) + (reverseAngle ? 180f : 0f);
-            float shootAngle = Vector3.SignedAngle(Vector3.up, dragVector.normalized, Vector3.forward * -1f) + (reverseAngle ? 180f : 0f);
+            float shootAngle = Vector3.SignedAngle(Vector3.up, dragVector.normalized, Vector3.back) + (reverseAngle ? 180f : 0f);
             Vector3 linePosition = default;
             Vector3 arrowPosition = default;
             Quaternion rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));

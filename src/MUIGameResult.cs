@@ -274,8 +274,8 @@ public class MUIGameResult : MonoBehaviour
 
     void OnBattleDataUpdate()
     {
-        float wins = (float)GameData.Instance.winCount;
-        float fights = (float)GameData.Instance.playCount;
+        float wins = GameData.Instance.winCount;
+        float fights = GameData.Instance.playCount;
         // With playCount 0 this gives NaN or infinity; for example, 3 wins in 4 fights gives 0.75.
         float rate = wins / fights;
         int streak = GameData.Instance.winStreak;

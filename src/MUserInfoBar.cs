@@ -33,8 +33,7 @@ public class MUserInfoBar : MonoBehaviour
     /// </summary>
     string GetCountryName()
 	{
-        string CountryName = CultureInfo.InstalledUICulture.Name.ToLower();
-        return CountryName;
+        return CultureInfo.InstalledUICulture.Name.ToLower();
     }
 
     /// <summary>

@@ -146,10 +146,10 @@ public class MapGenerator : MonoBehaviour
         //清除旧的背景 始终保持一个
         TranformExtend.DestroyChildren(bgLayer.transform);
 
-        var bdata = GameData.Instance;
+        var gameData = GameData.Instance;
         // Scene ids are the positions of the true entries in sceneUnlock.
         List<int> sceneUnlockList = new List<int>();
-        bool[] sceneUnlock = bdata.sceneUnlock;
+        bool[] sceneUnlock = gameData.sceneUnlock;
         for(int i=0;i<sceneUnlock.Length;i++)
         {
             if(sceneUnlock[i])
@@ -176,7 +176,6 @@ public class MapGenerator : MonoBehaviour
         Color fogColor = new Color();
 
         var rd = UnityEngine.Random.Range(0f, 1f);
-        var colors = SceneBoardColors;
 
         // Ids 0 to 5 set a fog colour and a floor colour from their group. Any other id leaves fog
         // as new Color(), all zero, and the floor material unchanged.
@@ -186,20 +185,20 @@ public class MapGenerator : MonoBehaviour
             case 4:
                 fogColor = new Color(0.75f, 0.93f, 1f);
                 // Integer Random.Range excludes its upper bound, so (0, 3) yields 0, 1 or 2.
-                floorMaterial.color = colors[UnityEngine.Random.Range(0, 3)];
+                floorMaterial.color = SceneBoardColors[UnityEngine.Random.Range(0, 3)];
                 break;
             case 1:
             case 3:
                 fogColor = new Color(0.26f, 0.55f, 0.19f);
-                floorMaterial.color = colors[UnityEngine.Random.Range(3, 6)];
+                floorMaterial.color = SceneBoardColors[UnityEngine.Random.Range(3, 6)];
                 break;
             case 2:
                 fogColor = new Color(0.9f, 0.77f, 0.62f);
-                floorMaterial.color = colors[UnityEngine.Random.Range(6, 9)];
+                floorMaterial.color = SceneBoardColors[UnityEngine.Random.Range(6, 9)];
                 break;
             case 5:
                 fogColor = new Color(1f, 0.93f, 0.75f);
-                floorMaterial.color = colors[UnityEngine.Random.Range(9, 12)];
+                floorMaterial.color = SceneBoardColors[UnityEngine.Random.Range(9, 12)];
                 break;
             default:
                 break;

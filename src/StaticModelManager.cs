@@ -23,11 +23,11 @@ public class StaticModelManager : MonoBehaviour
     {
         if (skinTexture)
         {
-            var tt = skinTexture.gameObject.transform;
+            var skinTransform = skinTexture.transform;
             // Scale is reset first so that a new punch does not start from a size left by an
             // earlier one.
-            tt.transform.localScale = new Vector3(1, 1, 1);
-            tt.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.5f);
+            skinTransform.localScale = new Vector3(1, 1, 1);
+            skinTransform.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 0.5f);
             skinTexture.index = index;
         }
     }
@@ -47,15 +47,13 @@ public class StaticModelManager : MonoBehaviour
     {
         TranformExtend.DestroyChildren(boardModelLayer.transform);
 
-        GameObject parent = boardModelLayer;
-
         var boardData = boardGroupData.BoardDataArray[id];
         var dataType = (int)(boardData.boardType);
         GameObject board = Instantiate(boardGroupData.BaseBoardPrefabs[dataType]);
 
         if (board && boardModelLayer)
         {
-            board.transform.parent = parent.transform;
+            board.transform.parent = boardModelLayer.transform;
         }
 
         board.transform.localPosition = new Vector3(0, 0, 0);

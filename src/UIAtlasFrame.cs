@@ -85,7 +85,6 @@ public class UIAtlasFrame : MonoBehaviour
         // SetNativeSize runs only after Awake, so a sprite set earlier keeps the layout's size.
         if(s && afterAwake)
         {
-            var rect = image.rectTransform;
             image.SetNativeSize();
         }
 
