@@ -26,7 +26,7 @@ public class MUIGetSkin : MonoBehaviour
         foreach (ParticleSystem ps in particle.transform.GetComponentsInChildren<ParticleSystem>())
         {
             ParticleSystem.MainModule main = ps.main;
-            main.startColor = new ParticleSystem.MinMaxGradient(GetRaceColor(star));
+            main.startColor = new ParticleSystem.MinMaxGradient(GetRareColor(star));
         }
         particle.Play();
     }
@@ -113,20 +113,20 @@ public class MUIGetSkin : MonoBehaviour
             
             AudioManager.Instance.DelayPlay((i * 0.1f + showDelay), "point_up" + i);
         }
-        rareText.text = GetRaceText(star);
+        rareText.text = GetRareText(star);
         rareText.color = Color.white;
 
         rareText.transform.DOScale(new Vector3(1, 1, 1), 0.5f).SetEase(Ease.OutBack).SetDelay(showDelay + 0.4f).
             From(Vector3.zero, true);
 
-        rareText.DOColor(GetRaceColor(star), 0.5f)
+        rareText.DOColor(GetRareColor(star), 0.5f)
                 .SetEase(Ease.OutBack).From(Color.white, true);
     }
 
     /// <summary>
     /// Returns the localised rarity name for stars 1..5, and "???" otherwise.
     /// </summary>
-    string GetRaceText(int star)
+    string GetRareText(int star)
     {
         string text = "";
         switch (star)
@@ -152,7 +152,7 @@ public class MUIGetSkin : MonoBehaviour
         return Honeti.I18N.instance.getValue(text);
     }
 
-    Color GetRaceColor(int star)
+    Color GetRareColor(int star)
     {
         switch (star)
         {
