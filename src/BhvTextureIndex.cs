@@ -7,7 +7,6 @@ public class BhvTextureIndex : MonoBehaviour
 
     [SerializeField]
     private int _index;
-    [SerializeField]
 
     public int index
     {
