@@ -1,7 +1,6 @@
 using UnityEngine;
 using AlneNo;
 using AlneNo.Vibrations;
-using SolrotixUtils;
 
 public class Ball : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SolrotixUtils;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Analytics;
-using SolrotixUtils;
 
 namespace AlneNo.Ads
 {
